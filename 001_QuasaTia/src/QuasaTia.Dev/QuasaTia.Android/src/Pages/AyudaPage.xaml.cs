@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using QuasaTia.ViewModel;
+
+namespace QuasaTia.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AyudaPage : ContentPage
+    {
+        public AyudaPage()
+        {
+            InitializeComponent();           
+        }
+    }
+}

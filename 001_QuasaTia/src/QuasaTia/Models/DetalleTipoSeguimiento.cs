@@ -1,0 +1,13 @@
+namespace QuasaTia.Models
+{
+    public class DetalleTipoSeguimiento
+    {
+        public string CodigoEstudiante { get; set; }
+        public string Detalle { get; set; }
+        public string Imagen { get; set; }
+        public string NombreItem { get; set; }
+        public string Descripcion { get; set; }
+        public string DescripcionLarga { get; set; }
+        public string Estado { get; set; }
+    }
+}

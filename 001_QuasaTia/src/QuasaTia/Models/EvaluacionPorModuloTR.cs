@@ -1,0 +1,38 @@
+using System;
+
+namespace QuasaTia.Models
+{
+    public class EvaluacionPorModuloTR
+    {
+        public DateTime? FechaNota { get; set; }
+        public string CodigoEstudiante { get; set; }
+        public string Nombre { get; set; }
+        public int? HS { get; set; }
+        public int? HE { get; set; }
+        public int? CSI { get; set; }
+        public int? TTF { get; set; }
+        public int? AP { get; set; }
+        public decimal NotaDiaria { get; set; }
+        public decimal? Promedio_Total { get; set; }
+        public int? CantidadDias { get; set; }
+
+        public string fechaAH
+        {
+            get
+            {
+                var dateI = string.Format("{0:d}", FechaNota.Value);
+                return dateI;
+            }
+
+        }
+
+        public double TotalPonderado
+        {
+            get
+            {
+                var total = double.Parse(Promedio_Total.ToString()) * .70;
+                return total;
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using QuasaTia.Classes;
+using QuasaTia.Models;
+
+namespace QuasaTia.ViewModels
+{
+    public class GraficoItemViewModel
+    {
+    }
+}

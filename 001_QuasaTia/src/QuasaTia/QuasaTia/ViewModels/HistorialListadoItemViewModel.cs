@@ -1,0 +1,9 @@
+using QuasaTia.Models;
+
+namespace QuasaTia.ViewModels
+{
+    public class HistorialListadoItemViewModel : HistorialList
+    {
+       
+    }
+}

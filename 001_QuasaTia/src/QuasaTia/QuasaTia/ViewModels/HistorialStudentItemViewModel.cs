@@ -1,0 +1,8 @@
+using QuasaTia.Models;
+
+namespace QuasaTia.ViewModels
+{
+    public class HistorialStudentItemViewModel : HistorialAcademico
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace QuasaTia.ViewModels
+{
+    public class NotaFinalModuloAHItemViewModel : Models.NotaFinalModuloAH
+    {
+        public NotaFinalModuloAHItemViewModel()
+        {
+        }
+    }
+}

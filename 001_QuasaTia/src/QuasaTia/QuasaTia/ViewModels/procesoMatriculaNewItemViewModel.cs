@@ -1,0 +1,9 @@
+namespace QuasaTia.ViewModels
+{
+    public class procesoMatriculaNewItemViewModel : Models.ProcesoMatriculaNew
+    {
+        public procesoMatriculaNewItemViewModel()
+        {
+        }
+    }
+}

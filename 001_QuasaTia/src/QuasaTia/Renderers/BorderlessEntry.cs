@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace QuasaTia.Renderers
+{
+    public class BorderlessEntry : Entry
+    {
+        public BorderlessEntry()
+        {
+
+        }
+    }
+}

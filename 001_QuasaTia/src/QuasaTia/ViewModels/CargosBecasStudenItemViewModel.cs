@@ -1,0 +1,12 @@
+using QuasaTia.Models;
+
+namespace QuasaTia.ViewModels
+{
+    public class CargosBecasStudenItemViewModel : CargosBecas
+    {
+        public CargosBecasStudenItemViewModel()
+        {
+
+        }
+    }
+}

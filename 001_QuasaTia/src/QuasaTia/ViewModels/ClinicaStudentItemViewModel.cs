@@ -1,0 +1,12 @@
+using QuasaTia.Models;
+
+namespace QuasaTia.ViewModels
+{
+    public class ClinicaStudentItemViewModel : ConsultasMedicas
+    {
+        public ClinicaStudentItemViewModel()
+        {
+
+        }
+    }
+}

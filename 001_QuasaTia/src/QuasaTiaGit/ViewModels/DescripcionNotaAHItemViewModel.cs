@@ -1,0 +1,13 @@
+using QuasaTia.Models;
+
+namespace QuasaTia.ViewModels
+{
+    public class DescripcionNotaAHItemViewModel : DescripcionNotaAH
+    {
+        public DescripcionNotaAHItemViewModel() 
+        { 
+
+
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using QuasaTia.Models;
+
+namespace QuasaTia.ViewModels
+{
+    public class EvaluacionPorModuloTRItemViewModel : DetalleCalificacionesTrabRut
+    {
+        public EvaluacionPorModuloTRItemViewModel() 
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using QuasaTia.Models;
+
+namespace QuasaTia.ViewModels
+{
+    public class FaltaStudentItemViewModel : Faltas
+    {
+        public FaltaStudentItemViewModel() 
+        {
+        }
+    }
+}

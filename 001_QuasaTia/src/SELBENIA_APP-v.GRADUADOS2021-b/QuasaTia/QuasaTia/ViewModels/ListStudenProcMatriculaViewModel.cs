@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Input;
+using GalaSoft.MvvmLight.Command;
+using Plugin.Connectivity;
+using QuasaTia.Classes;
+using QuasaTia.Data;
+using QuasaTia.Models;
+using QuasaTia.Services;
+
+namespace QuasaTia.ViewModels
+{
+    public class ListStudenProcMatriculaViewModel : INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+        private bool isRefreshing = false;
+        public string FilterStudenProcM { get; set; }
+        public ObservableCollection<ProcesoMatriculaCompletadoPendientesItemViewModel> ProcMatrPC { get; set; }
+        //Servicios
+        private ApiService apiService;
+        private DataService dataService;
+        private DialogService dialogService;
+        private NavigationService navigationService;
+        //Variables
+        private int v1;
+        private string v2;
+        private string v3;
+
+        public ListStudenProcMatriculaViewModel(int v1, string v2, string v3)
+        {
+            this.v1 = v1;
+            this.v2 = v2;
+            this.v3 = v3;
+            apiService = new ApiService();
+            dialogService = new DialogService();
+            navigationService = new NavigationService();
+            ProcMatrPC = new ObservableCollection<ProcesoMatriculaCompletadoPendientesItemViewModel>();
+            LoadStudents(v1,v2,v3);                
+        }
+        public bool IsRefreshing
+        {
+            get { return isRefreshing; }
+            set
+            {
+                if (isRefreshing != value)
+                {
+                    isRefreshing = value;
+                    if (PropertyChanged != null)
+                    {
+                        PropertyChanged(this, new PropertyChangedEventArgs("IsRefreshing"));
+                    }
+                }
+            }
+        }
+        private async void LoadStudents(int codigo, string estado, string filtro)
+        {
+            if (!CrossConnectivity.Current.IsConnected)
+            {
+                await dialogService.ShowMessage("Error", "Revisa tú conexión a Internet.");
+                return;
+            }
+            var user = DataSQLite.Instancia.GetAllUser().FirstOrDefault();
+            var parameter = DataSQLite.Instancia.GetAllParam().FirstOrDefault();
+            string controller = string.Format("/ProcMatricula/GetSP_CompletadosPendientesProcMatriculas?id={0}&estado={1}&filtro={2}", codigo, estado, filtro);
+            Response response = await apiService.Get<ProcMatriculaCompletadosPendientes>(parameter.URLBase, "/api", controller, user.TokenType, user.AccessToken);
+            if (!response.IsSuccess)
+            {
+                await dialogService.ShowMessage("Error", response.Message);
+                return;
+            }
+            ReloadStudents((List<ProcMatriculaCompletadosPendientes>)response.Result);
+        }
+        private void ReloadStudents(List<ProcMatriculaCompletadosPendientes> students)
+        {
+            ProcMatrPC.Clear();
+            foreach (var student in students)
+            {
+                ProcMatrPC.Add(new ProcesoMatriculaCompletadoPendientesItemViewModel
+                {
+                    Apellidos = student.Apellidos,
+                    Clase = student.Clase,
+                    CodigoEstudiante = student.CodigoEstudiante,
+                    Image = student.Image,
+                    Nombres = student.Nombres,
+                });
+            }
+        }
+
+        private async void LoadStudentsFilter(int codigo, string estado, string filtro)
+        {
+            if (!CrossConnectivity.Current.IsConnected)
+            {
+                await dialogService.ShowMessage("Error", "Check you internet connection.");
+                return;
+            }
+            var user = DataSQLite.Instancia.GetAllUser().FirstOrDefault();
+            var parameter = DataSQLite.Instancia.GetAllParam().FirstOrDefault();
+            string controller = string.Format("/ProcMatricula/GetSP_CompletadosPendientesProcMatriculas?id={0}&estado={1}&filtro={2}", codigo, estado, filtro);
+            Response response = await apiService.Get<ProcMatriculaCompletadosPendientes>(parameter.URLBase, "/api", controller, user.TokenType, user.AccessToken);
+            if (!response.IsSuccess)
+            {
+                await dialogService.ShowMessage("Error", response.Message);
+                return;
+            }
+            ReloadStudents((List<ProcMatriculaCompletadosPendientes>)response.Result);
+        }
+
+        public ICommand RefreshCommand
+        {
+            get { return new RelayCommand(Refresh); }
+        }
+
+        public void Refresh()
+        {
+            IsRefreshing = true;
+            LoadStudents(v1,v2,v3);
+            IsRefreshing = false;
+        }
+        public ICommand SearchStudentProcMatCommand
+        {
+            get { return new RelayCommand(SearchStudent); }
+        }
+        public void SearchStudent()
+        {
+            var searchStudentMatr = FilterStudenProcM;
+            LoadStudentsFilter(v1, v2, searchStudentMatr);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace QuasaTia.ViewModels
+{
+    public class ModulosAHStudentItemViewModel
+    {
+        public ModulosAHStudentItemViewModel()
+        {
+        }
+    }
+}

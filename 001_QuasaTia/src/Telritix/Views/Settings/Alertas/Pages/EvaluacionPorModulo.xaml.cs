@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace QuasaTia.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+
+    public partial class EvaluacionPorModulo : TabbedPage
+    {
+        public EvaluacionPorModulo()
+        {
+            InitializeComponent();
+        }
+    }
+}
