@@ -9,7 +9,6 @@ using QuasaTia.Models;
 using QuasaTia.Pages;
 using QuasaTia.Services;
 using QuasaTia.View;
-using QuasaTia.View.Account;
 using QuasaTia.View.Forms;
 
 using QuasaTia.ViewModels;
@@ -47,7 +46,7 @@ namespace QuasaTia
             }
             else
             {
-                MainPage = new SimpleForgotPasswordPage();
+                MainPage = new LoginPage();
                 
             }
             
@@ -57,7 +56,7 @@ namespace QuasaTia
 
         private async void LoadParameters()
         {
-            string urlBase = Application.Current.Resources["URLBase"].ToString();
+            string urlBase = Environment.GetEnvironmentVariable("QUASATIA_URLBASE") ?? Application.Current.Resources["URLBase"].ToString();
             DataSQLite.Instancia.AddParameters(urlBase, "1");
             try
             {
@@ -68,7 +67,7 @@ namespace QuasaTia
                 
                 string ControllerVersion = $"/Users/API_VerificarVersionAPP?i_app={"APPSIS"}&i_CurrentVersion={ currentVersion }&i_CurrentBuild={ currentBuild }&i_plataforma={ devicePlatform }&i_CodigoEmpleado={0}&i_manufacturer={DeviceInfo.Manufacturer}";                
                 
-                Response ResponseVersion = await this.apiService.GetFirs($"{"https://mobile.example/"}", "/api", ControllerVersion, "T", "T"); //API Version
+                Response ResponseVersion = await this.apiService.GetFirs(urlBase, "/api", ControllerVersion, "T", "T"); //API Version
                 
                 if (ResponseVersion.IsSuccess)
                 {

@@ -10,7 +10,6 @@ using Application = Xamarin.Forms.Application;
 using Models = QuasaTia.Models;
 using ViewModels = QuasaTia.ViewModels;
 using QuasaTia.Pages;
-using static QuasaTia.Models.SP_DatosGeneralesEstudiante;
 using QuasaTia.ViewModels.ProfileUsers;
 using QuasaTia.ViewModels.SeguimientoEst;
 using QuasaTia.ViewModels.TrackingAnotaciones;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 using QuasaTia.Data;
-using QuasaTia.Helpers;
 using QuasaTia.Pages;
 using QuasaTia.Services;
 using QuasaTia.ViewModels;

@@ -62,6 +62,7 @@ namespace QuasaTia.ViewModels
             {
                 var mainViewModel = MainViewModel.GetInstance();
                 mainViewModel.CurrentUser.IsRemembered = false;
+                DataSQLite.Instancia.BorrarUsuario();
                 Xamarin.Forms.Application.Current.MainPage = new LoginPage();
             }
         }

@@ -1,0 +1,6 @@
+namespace QuasaTia.Services
+{
+    public class DataService
+    {
+    }
+}
