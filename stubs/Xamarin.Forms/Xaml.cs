@@ -105,7 +105,7 @@ namespace Xamarin.Forms.Xaml
                         Fill(rd, child);
                     }
                     else if (child.Attribute(XName.Get("Key", X)) is XAttribute key)
-                        rd[key.Value] = Create(child);
+                        rd[key.Value] = Create(child, true);
                 }
             }
 
@@ -175,7 +175,7 @@ namespace Xamarin.Forms.Xaml
                 if (value != null && target is BindableObject b) b.BindingContext = Create(value);
             }
 
-            object Create(XElement el)
+            object Create(XElement el, bool setAttributes = false)
             {
                 var type = Resolve(el.Name, el, (string)el.Attribute(XName.Get("TypeArguments", X)));
                 var text = el.HasElements ? null : el.Value.Trim();
@@ -185,7 +185,7 @@ namespace Xamarin.Forms.Xaml
                     if (type.IsPrimitive || type == typeof(Color) || type == typeof(Thickness)) return Convert(text, type);
                     if (type == typeof(Style)) return new Style(TryResolve((string)el.Attribute("TargetType"), el));
                     var obj = Activator.CreateInstance(type, true);
-                    foreach (var a in el.Attributes().Where(a => a.Name.Namespace == XNamespace.None && !a.Value.StartsWith("{")))
+                    foreach (var a in el.Attributes().Where(a => setAttributes && a.Name.Namespace == XNamespace.None && !a.Value.StartsWith("{")))
                     {
                         var p = type.GetProperty(a.Name.LocalName);
                         if (p != null && p.CanWrite && (p.PropertyType.IsPrimitive || p.PropertyType.IsEnum || p.PropertyType == typeof(string) || p.PropertyType == typeof(Color)))
