@@ -20,8 +20,8 @@ static class EstudiantesRoutes
         g.Get("/GetSP_Ranking_Est", (q, s) => s.Student(q.P("codigoEstudiante")) == null ? Ext.Error("Estudiante no encontrado") : new { Ranking = s.Ranking(q.P("codigoEstudiante")) });
         g.MapPost("/GetFaltaResumenBycod2", (JsonObject b, Store s) => s.Student(b.S("CodigoEstudiante")) == null ? Ext.Error("Estudiante no encontrado") : Results.Json(Resumen(s, b.S("CodigoEstudiante"))));
         g.Get("/GetFaltaResumenBycod2", (q, s) => s.Student(q.P("id")) == null ? new object[0] : new[] { Resumen(s, q.P("id")) });
-        g.Get("/GetFaltaResumenBycod", (q, s) => Faltas(s, q.P("id"), true).GroupBy(f => f.F("FechaAccion").Year).OrderBy(a => a.Key).Select(a =>
-            new { Ano = a.Key, TotalAno = (int)a.Sum(f => f.D("Cant")), TotalFalta = Resumen(s, q.P("id")).Total, Resumen(s, q.P("id")).FaltaAnoActual, Resumen(s, q.P("id")).FaltaPeriodoActual }));
+        g.Get("/GetFaltaResumenBycod", (q, s) => Faltas(s, q.P("id"), true).GroupBy(f => f.F("FechaAccion").Year).OrderBy(a => a.Key).Select(a => (a, r: Resumen(s, q.P("id"))))
+            .Select(x => new { Ano = x.a.Key, TotalAno = (int)x.a.Sum(f => f.D("Cant")), TotalFalta = x.r.Total, x.r.FaltaAnoActual, x.r.FaltaPeriodoActual }).ToList());
         g.Get("/GetFaltaStudenBycod", (q, s) => Faltas(s, q.P("id"), true));
         g.Get("/GetSp_ReporteFaltaPendienteAprovar", (q, s) => Faltas(s, q.P("codigoEstudiante"), false));
         g.Get("/API_Get_AnotacionesLIS", (q, s) => s.Of("Anotaciones", "CodigoEstudiante", q.P("CodigoEstudiantes")).OrderBy(a => a.F("Fechacreacion")));
