@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
+using Xamarin.Forms;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace QuasaTia.Tests
+{
+    // Starts the backend stand-in on a free loopback port with the tests' data file, then the app as the host
+    // does (MainActivity with a fresh SQLite file); alerts read their answers from `answers`, one a line.
+    public sealed class TestApp : IAsyncDisposable
+    {
+        public WebApplication Api { get; private set; }
+        public Store Store => Api.Services.GetRequiredService<Store>();
+        public StringWriter Out { get; } = new StringWriter();
+        public string Home { get; } = Path.Combine(Path.GetTempPath(), "quasatia-" + Guid.NewGuid().ToString("N"));
+
+        public static async Task<TestApp> Start(string answers = "")
+        {
+            var t = new TestApp();
+            t.Api = Server.Create(new[] { "--urls", "http://127.0.0.1:0", "--data", Path.Combine(AppContext.BaseDirectory, "data.json") });
+            await t.Api.StartAsync();
+            t.Launch(answers);
+            return t;
+        }
+
+        // Launches MainActivity as Android does; a second launch reuses the same SQLite file.
+        public void Launch(string answers = "")
+        {
+            Directory.CreateDirectory(Path.Combine(Home, "Documents"));
+            Environment.SetEnvironmentVariable("HOME", Home);
+            Environment.SetEnvironmentVariable("QUASATIA_URLBASE", Api.Urls.First() + "/");
+            Console.SetOut(Out);
+            Console.SetIn(new StringReader(answers));
+            new Droid.MainActivity().PerformCreate(new Android.OS.Bundle());
+        }
+
+        public Page MainPage => Application.Current.MainPage;
+        public Page Top => App.Navigator?.Navigation.NavigationStack.LastOrDefault();
+
+        public static async Task<T> Until<T>(Func<T> value, int ms = 10000)
+        {
+            for (var end = DateTime.Now.AddMilliseconds(ms); ; await Task.Delay(20))
+            {
+                T v = default;
+                try { v = value(); } catch (Exception) when (DateTime.Now < end) { }
+                if (!Equals(v, default(T)) || DateTime.Now >= end) return v;
+            }
+        }
+
+        public async ValueTask DisposeAsync()
+        {
+            await Api.StopAsync();
+            await Api.DisposeAsync();
+        }
+    }
+}
