@@ -39,6 +39,17 @@ namespace QuasaTia.Tests
             new Droid.MainActivity().PerformCreate(new Android.OS.Bundle());
         }
 
+        // Logs in through the login page's view model, as the user does, and waits for the home page.
+        public async Task LogIn(string email = "jperez@universidad.example", string password = "Clave123", bool remember = false)
+        {
+            var login = ViewModels.MainViewModel.GetInstance().Login;
+            login.Email = email;
+            login.Password = password;
+            login.IsRemembered = remember;
+            login.LoginCommand.Execute(null);
+            await Until(() => MainPage is Pages.MasterPage && App.Navigator != null);
+        }
+
         public Page MainPage => Application.Current.MainPage;
         public Page Top => App.Navigator?.Navigation.NavigationStack.LastOrDefault();
 
