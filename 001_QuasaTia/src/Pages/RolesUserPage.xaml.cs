@@ -9,7 +9,6 @@ using Rg.Plugins.Popup.Services;
 using Newtonsoft.Json;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
-using QuasaTia.Class;
 
 namespace QuasaTia.Pages
 {

@@ -1,0 +1,12 @@
+namespace QuasaTia.Models
+{
+    public class RolesApp
+    {
+        public int? Cod_Rol { get; set; }
+        public string Nombre_Rol { get; set; }
+        public string Descripcion_Rol { get; set; }
+        public string Estado_Rol { get; set; }
+        public bool RolAsignado { get; set; }
+        public string Usuario { get; set; }
+    }
+}
