@@ -15,16 +15,8 @@ using Xamarin.Forms;
 using QuasaTia.Classes;
 using QuasaTia.Data;
 using QuasaTia.Models;
-using QuasaTia.PageModels;
 using QuasaTia.Services;
 using QuasaTia.Views;
-using QuasaTia.Views.ConsultaMedica.Center;
-using QuasaTia.Views.ConsultaMedica.ContaPatcial;
-using QuasaTia.Views.ConsultaMedica.Hijos;
-using QuasaTia.Views.ConsultaMedica.Incapacidades;
-using QuasaTia.Views.ConsultaMedica.Preliminar;
-using QuasaTia.Views.ConsultaMedica.Solicitudes;
-using QuasaTia.Views.ConsultaMedica.TomaMedida;
 using static System.Net.Mime.MediaTypeNames;
 
 namespace QuasaTia.ViewModels

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microcharts;
+using Entry = Microcharts.Entry;
 using SkiaSharp;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
