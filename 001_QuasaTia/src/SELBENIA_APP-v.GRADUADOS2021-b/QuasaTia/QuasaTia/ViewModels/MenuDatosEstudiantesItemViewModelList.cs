@@ -10,7 +10,6 @@ using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using QuasaTia.Classes;
 using QuasaTia.Data;
-using QuasaTia.Helpers;
 using QuasaTia.Models;
 using QuasaTia.Pages;
 using QuasaTia.Services;

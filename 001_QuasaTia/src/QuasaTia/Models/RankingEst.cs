@@ -1,0 +1,7 @@
+namespace QuasaTia.Models
+{
+    public class RankingEst
+    {
+        public int? Ranking { get; set; }
+    }
+}
