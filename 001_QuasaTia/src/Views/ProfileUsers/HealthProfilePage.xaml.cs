@@ -5,15 +5,9 @@ using QuasaTia.Controls;
 
 namespace QuasaTia.Views.ProfileUsers
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HealthProfilePage : ContentPage
     {
-        public HealthProfilePage()
-        {
-            InitializeComponent();
-        }
-
-        private DataTemplate CreateTrackingTypeTemplate()
+        private DataTemplate CreateItemTemplate()
         {
             return new DataTemplate(() =>
             {

@@ -8,6 +8,8 @@ using QuasaTia.Data;
 using Xamarin.Forms.Internals;
 using QuasaTia.Classes;
 using System;
+using System.Windows.Input;
+using GalaSoft.MvvmLight.Command;
 
 namespace QuasaTia.ViewModels.ProfileUsers
 {
@@ -50,6 +52,20 @@ namespace QuasaTia.ViewModels.ProfileUsers
         public string Weight{ get; set; }
 
         public string Height { get; set; }
+
+        private bool isRefreshing;
+        public bool IsRefreshing
+        {
+            get { return this.isRefreshing; }
+            set
+            {
+                if (this.isRefreshing != value)
+                {
+                    this.isRefreshing = value;
+                    OnPropertyChanged(nameof(IsRefreshing));
+                }
+            }
+        }
 
         #endregion
 
@@ -116,6 +132,14 @@ namespace QuasaTia.ViewModels.ProfileUsers
                 return;
             }
             this.ReloadResumen((List<HealthProfile>)response.Result);
+        }
+
+        public ICommand RefreshCommandREqui => new RelayCommand(Refresh);
+        public void Refresh()
+        {
+            this.IsRefreshing = true;
+            this.LoadtipoSeguimiento();
+            this.IsRefreshing = false;
         }
 
         private void ReloadResumen(List<HealthProfile> responseResult)

@@ -30,7 +30,7 @@ namespace QuasaTia.ViewModels.SeguimientoEst
 
         #endregion
 
-        private static SelectStudentViewModel instance;
+        private static SeguimientoListadoEstudiantesViewModel instance;
 
         public event PropertyChangedEventHandler PropertyChanged;
         #region COLLECTIONS
@@ -213,11 +213,11 @@ namespace QuasaTia.ViewModels.SeguimientoEst
         }
 
 
-        public static SelectStudentViewModel GetInstance()
+        public static SeguimientoListadoEstudiantesViewModel GetInstance()
         {
             if (instance == null)
             {
-                instance = new SelectStudentViewModel();
+                instance = new SeguimientoListadoEstudiantesViewModel();
             }
             return instance;
         }

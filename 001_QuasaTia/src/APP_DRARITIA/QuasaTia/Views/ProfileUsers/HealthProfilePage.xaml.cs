@@ -8,10 +8,6 @@ using Syncfusion.XForms.Cards;
 using Syncfusion.XForms.Graphics;
 using QuasaTia.Models;
 using QuasaTia.Services;
-using QuasaTia.Views.Main;
-using QuasaTia.Views.Survey;
-using QuasaTia.Views.Reward;
-using QuasaTia.Views.User;
 using Rg.Plugins.Popup.Services;
 
 
@@ -25,7 +21,6 @@ namespace QuasaTia.Views.ProfileUsers
         public HealthProfilePage()
         {
             InitializeComponent();
-            BindingContext = Locator.Main;
             NavigationPage.SetHasNavigationBar(this, false);
         }
 
@@ -165,7 +160,7 @@ namespace QuasaTia.Views.ProfileUsers
             cardList.SetBinding(ListView.ItemsSourceProperty, "cardItemsProfile");
             cardList.SetBinding(ListView.IsRefreshingProperty, "IsRefreshing", BindingMode.TwoWay);
             cardList.SetBinding(ListView.RefreshCommandProperty, "RefreshCommandREqui");
-            cardList.ItemTemplate = new DataTemplate(CreateItemTemplate);
+            cardList.ItemTemplate = CreateItemTemplate();
 
             var cardsBorder = new SfBorder
             {
