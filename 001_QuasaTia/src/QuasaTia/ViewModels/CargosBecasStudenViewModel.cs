@@ -9,10 +9,8 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using QuasaTia.Data;
 using QuasaTia.Models;
-using QuasaTia.PageModels;
 using QuasaTia.Services;
 using QuasaTia.Views;
-using QuasaTia.Views.CargosBecas;
 
 namespace QuasaTia.ViewModels
 {

@@ -5,9 +5,7 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using QuasaTia.Data;
 using QuasaTia.Models;
-using QuasaTia.PageModels;
 using QuasaTia.Services;
-using QuasaTia.Views.Matricula;
 
 namespace QuasaTia.ViewModels
 {

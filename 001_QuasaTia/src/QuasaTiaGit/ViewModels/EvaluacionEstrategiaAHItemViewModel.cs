@@ -1,4 +1,7 @@
+using GalaSoft.MvvmLight.Command;
+using System.Windows.Input;
 using QuasaTia.Models;
+using QuasaTia.Services;
 
 namespace QuasaTia.ViewModels
 {
@@ -6,6 +9,14 @@ namespace QuasaTia.ViewModels
     {
         public EvaluacionEstrategiaAHItemViewModel() 
         {
+        }
+
+        public ICommand EvaLuacionOE
+        {
+            get
+            {
+                return new RelayCommand(async () => await new DialogService().ShowMessage(Descripcion, $"Nota:{NotaAH}"));
+            }
         }
     }
 }

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 
 using Syncfusion.SfDataGrid.XForms;
-using QuasaTia.Model;
 using QuasaTia.Data;
 namespace QuasaTia.Pages
 {

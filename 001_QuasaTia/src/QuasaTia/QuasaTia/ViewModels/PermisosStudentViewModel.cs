@@ -269,10 +269,9 @@ namespace QuasaTia.ViewModels
 
         public void Filter()
         {
-            Periodo = Periodo + 1;
             
             IsRefreshing = true;
-            LoadFiltroPermisos(Anio.ToString(), Periodo.ToString());
+            LoadFiltroPermisos(Anio.ToString(), (Periodo + 1).ToString());
             IsRefreshing = false;
 
         }
