@@ -2,7 +2,7 @@ using Xamarin.Forms;
 
 namespace QuasaTia.Controls
 {
-    public class SVGImage : View
+    public class SVGImage : Xamarin.Forms.View
     {
         public static readonly BindableProperty SourceProperty = BindableProperty.Create(nameof(Source), typeof(string), typeof(SVGImage));
 
