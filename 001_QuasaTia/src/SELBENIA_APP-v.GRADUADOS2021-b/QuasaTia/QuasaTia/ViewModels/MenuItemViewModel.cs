@@ -43,6 +43,7 @@ namespace QuasaTia.ViewModels
                 switch (PageName)
                 {
                     case "AyudaPage":
+                        mainViewModel.AyudaUser = new GestionErroresViewModel();
                         await navigationService.Navigate(PageName);
                     
                     break;
