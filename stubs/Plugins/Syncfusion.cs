@@ -141,6 +141,8 @@ namespace Syncfusion.XForms.ProgressBar
     {
     }
 
+    public enum StepStatus { NotStarted, InProgress, Completed }
+
     public class StepStyle<T> : BindableObject
     {
     }

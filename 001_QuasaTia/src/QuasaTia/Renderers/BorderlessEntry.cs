@@ -1,6 +1,6 @@
 using Xamarin.Forms;
 
-namespace QuasaTia.Renderers
+namespace QuasaTia.Controls
 {
     public class BorderlessEntry : Entry
     {

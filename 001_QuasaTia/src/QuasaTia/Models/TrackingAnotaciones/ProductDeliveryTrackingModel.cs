@@ -1,0 +1,6 @@
+namespace QuasaTia.Models.TrackingAnotaciones
+{
+    public class ProductDeliveryTrackingModel
+    {
+    }
+}
