@@ -95,6 +95,9 @@ namespace QuasaTia.Services
                 case "HistorialSeguimientoPage":
                     await App.Navigator.PushAsync(new HistorialSeguimientoPage());
                     break;
+                case "TrackingAnotacionesPage":
+                    await App.Navigator.PushAsync(new Views.TrackingAnotaciones.ProductDeliveryTrackingPage());
+                    break;
             }
         }
 
