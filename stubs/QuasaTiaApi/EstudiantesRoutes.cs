@@ -66,6 +66,33 @@ static class EstudiantesRoutes
         });
         app.Get("/api/Asignaturas_Modulos/GetSP_NotasAsignaturas", (q, s) => s.Of("Matricula", "CodigoEstudiante", q.P("CodigoEstudiante"))
             .Where(r => Ext.Eq(r.S("TipoActividad"), q.P("condi") == "2" ? "Modulo" : "Asignatura")).Select(r => r.With(new { FullNameStudent = s.Student(r.S("CodigoEstudiante"))?.S("FullName") })));
+        var m = app.MapGroup("/api/Asignaturas_Modulos");
+        m.Get("/GetSP_DescripcionNotaAH", (q, s) => s.Of("ModuloCriterios", "CodigoModulo", q.P("CodigoModulo")));
+        m.Get("/GetSP_DetalleCalificacionesTrabRut", (q, s) => TrabRut(s, q));
+        m.Get("/GetSP_Detalle_CalificacionOE_AH", (q, s) => DelModulo(s, "EvaluacionesOE", q));
+        m.Get("/GetSP_NotaFinalModuloAH", (q, s) =>
+        {
+            var tr = TrabRut(s, q).ToList();
+            var ev = DelModulo(s, "EvaluacionesOE", q).ToList();
+            var modulo = DelModulo(s, "Matricula", q, "CodigoActividadAcademica").FirstOrDefault();
+            if (modulo == null || tr.Count + ev.Count == 0) return new object[0];
+            decimal Prom(System.Collections.Generic.List<JsonObject> l, string k, decimal peso) => l.Count == 0 ? 0 : Math.Round(l.Average(r => r.D(k)) * peso, 2);
+            return new[] { new { CodigoModulo = q.P("CodigoModulo"), CodigoEstudiante = q.P("CodigoEstudiante"), Nombre = modulo.S("Asignatura"),
+                PromedioEV = Prom(ev, "Nota", 0.3m), CantidadEV = ev.Count, PromedioTR = Prom(tr, "CalificacionXDia", 0.7m), CantidadDiasTR = tr.Count } };
+        });
+    }
+
+    static System.Collections.Generic.IEnumerable<JsonObject> DelModulo(Store s, string table, HttpRequest q, string modulo = "CodigoModulo") =>
+        s.Of(table, "CodigoEstudiante", q.P("CodigoEstudiante")).Where(r => Ext.Eq(r.S(modulo), q.P("CodigoModulo")));
+
+    static System.Collections.Generic.IEnumerable<JsonObject> TrabRut(Store s, HttpRequest q)
+    {
+        int criterios = s.Of("ModuloCriterios", "CodigoModulo", q.P("CodigoModulo")).Count();
+        return DelModulo(s, "TrabajoRutinario", q).OrderBy(r => r.F("FechaNota")).Select(r =>
+        {
+            var dia = criterios == 0 ? 0 : Math.Round(Enumerable.Range(1, criterios).Sum(i => r.D("N" + i)) / criterios, 2);
+            return r.With(new { CalificacionXDia = dia, TotalPorcDia = Math.Round(dia * 0.7m, 2) });
+        });
     }
 
     static System.Collections.Generic.IEnumerable<JsonObject> Actuales(Store s, string code) => s.Of("Matricula", "CodigoEstudiante", code).Where(r => r.D("Creditos") > 0);

@@ -21,6 +21,8 @@ static class ServiciosRoutes
         p.Get("/{id}", (q, s) => s.Of("Permisos", "CodigoEstudiante", q.P("id")).OrderByDescending(r => r.F("FchaSalida")));
         p.Get("/GetSP_Filtro_Permisos_Estudiantes", (q, s) => s.Of("Permisos", "CodigoEstudiante", q.P("cod_estudiante"))
             .Where(r => r.F("FchaSalida").Year.ToString() == q.P("anio") && Store.Periodo(r.F("FchaSalida")).ToString() == q.P("periodo")).OrderByDescending(r => r.F("FchaSalida")));
+        app.Get("/api/Complementos_Student/GetPC_stud", (q, s) => s.Of("Computadoras", "CodigoEstudiante", q.P("id")));
+        app.Get("/api/Complementos_Student/GetBicicleta_stud", (q, s) => s.Of("Bicicletas", "CodigoEstudiante", q.P("id")).OrderByDescending(r => r.F("FechaRegistro")));
         app.Get("/api/ProcMatricula/GetSP_RequisitosProcesoMatriculaMobile", (q, s) => s.Rows("Requisitos").OrderBy(r => r.D("Orden")).Select(r =>
         {
             int total = s.Activos().Count(), hechos = s.Activos().Count(st => Completo(s, st, r.S("Codigo")));
