@@ -8,11 +8,11 @@ static class ServiciosRoutes
     public static void Map(WebApplication app)
     {
         var g = app.MapGroup("/api/CargosBecas");
-        g.Get("/GetEstadoCuenta", (q, s) => s.Of("EstadoCuenta", "est_carne", q.P("id")).GroupBy(r => r.S("tipo_cta")).Select(c =>
+        g.Get("/GetEstadoCuenta", (q, s) => { decimal saldo = 0; return s.Of("EstadoCuenta", "est_carne", q.P("id")).GroupBy(r => r.S("tipo_cta")).Select(c =>
         {
             decimal inicial = c.First().D("salinieqd"), debitos = c.Sum(r => r.D("dpr_debdol")), creditos = c.Sum(r => r.D("dpr_credol"));
-            return new { Cuenta = c.Key, nom_nombre = c.First().S("est_nombre"), dpr_debdol = debitos, dpr_credol = creditos, SaldoInicial = inicial, Saldo = inicial + debitos - creditos };
-        }).ToList());
+            return new { Cuenta = c.Key, nom_nombre = c.First().S("est_nombre"), dpr_debdol = debitos, dpr_credol = creditos, SaldoInicial = inicial, Saldo = saldo += inicial + debitos - creditos };
+        }).ToList(); });
         g.Get("/sp_DetalleEstadoCuentaEstudiante", (q, s) => s.Of("EstadoCuenta", "est_carne", q.P("CodigoEstudiante")).OrderBy(r => r.F("par_fecha")));
         g.Get("/{id}", (q, s) => s.Of("CargosBecas", "CodigoEstudiante", q.P("id")).OrderByDescending(r => r.D("Ano")));
         app.Get("/api/Clinica_Student/GetConsultaMedica_stud", (q, s) => s.Of("ConsultasMedicas", "Codigo", q.P("id")).OrderByDescending(r => r.F("FechaEntrada")));
