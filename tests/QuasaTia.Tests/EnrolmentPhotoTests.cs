@@ -36,7 +36,7 @@ namespace QuasaTia.Tests
             await using var t = await TestApp.Start();
             var page = Assert.IsType<ProcMatriculaPage>(await Open(t, "Mat1"));
             var vm = Main.ProcMatricula;
-            await TestApp.Until(() => vm.ProcMatriculaL.Count == 3);
+            Assert.True(await TestApp.Until(() => vm.ProcMatriculaL.Count == 3));
             Assert.Equal(new[] { "Pago de matrícula|Total: 4|Completados: 2|Pendientes: 2", "Examen médico|Total: 4|Completados: 1|Pendientes: 3",
                 "Fotografía|Total: 4|Completados: 1|Pendientes: 3" }, vm.ProcMatriculaL.Select(r => $"{r.Requisito}|{r.PTotal}|{r.PCompletadas}|{r.PRestante}"));
             var chart = Field<Microcharts.Forms.ChartView>(page, "Chart1");
@@ -71,13 +71,13 @@ namespace QuasaTia.Tests
             var cp = Main.CPMatricula;
             cp.FilterStudenProcM = "lucía";
             cp.SearchStudentProcMatCommand.Execute(null);
-            await TestApp.Until(() => cp.ProcMatrPC.Count == 0);
+            Assert.True(await TestApp.Until(() => cp.ProcMatrPC.Count == 0));
             cp.FilterStudenProcM = "méndez";
             cp.SearchStudentProcMatCommand.Execute(null);
             var carlos = await TestApp.Until(() => cp.ProcMatrPC.Count == 1 ? cp.ProcMatrPC[0] : null);
             Assert.Equal("20220002", carlos.CodigoEstudiante);
             cp.RefreshCommand.Execute(null);
-            await TestApp.Until(() => cp.ProcMatrPC.Count == 2);
+            Assert.True(await TestApp.Until(() => cp.ProcMatrPC.Count == 2));
 
             carlos.ListStudentProcMatriculaCommand.Execute(null);
             Assert.IsType<InfoStudentPage>(await TestApp.Until(() => t.Top as InfoStudentPage));
@@ -110,41 +110,41 @@ namespace QuasaTia.Tests
             await using var t = await TestApp.Start();
             var lista = (TomaFotografiaEstudiantesViewModel)(await Open(t, "FotStu1")).BindingContext;
             (await TestApp.Until(() => lista.ListadoEstudiantes.FirstOrDefault(s => s.CodigoEstudiante == "20220002"))).SelectStudenttakePicture.Execute(null);
-            await TestApp.Until(() => t.Top as CamaraProcesoMatricula);
+            Assert.NotNull(await TestApp.Until(() => t.Top as CamaraProcesoMatricula));
             var cam = Main.CamaraPM;
             try
             {
                 Environment.SetEnvironmentVariable("QUASATIA_CAMERA_PHOTO", null);
                 cam.TakePictureCommand.Execute(null);
                 cam.EnviarSolicitudCommand.Execute(null);
-                await TestApp.Until(() => t.Out.ToString().Contains("Debes tomar una fotografia del estudiante."));
+                Assert.True(await TestApp.Until(() => t.Out.ToString().Contains("Debes tomar una fotografia del estudiante.")));
                 Assert.False(cam.IsVisibleFoto);
                 Assert.IsType<CamaraProcesoMatricula>(t.Top);
 
                 Environment.SetEnvironmentVariable("QUASATIA_CAMERA_PHOTO", foto);
                 cam.TakePictureCommand.Execute(null);
-                await TestApp.Until(() => cam.IsVisibleFoto);
+                Assert.True(await TestApp.Until(() => cam.IsVisibleFoto));
                 cam.DeletePictureCommand.Execute(null);
                 Assert.True(cam.IsVisibleAñadir && !cam.OtraPicture);
                 cam.TakePictureCommand.Execute(null);
-                await TestApp.Until(() => cam.IsVisibleFoto);
+                Assert.True(await TestApp.Until(() => cam.IsVisibleFoto));
                 cam.EnviarSolicitudCommand.Execute(null);
-                await TestApp.Until(() => t.Out.ToString().Contains("La imagen fue guardada de manera correcta"));
-                await TestApp.Until(() => t.Top is TomaFotografiaPage);
+                Assert.True(await TestApp.Until(() => t.Out.ToString().Contains("La imagen fue guardada de manera correcta")));
+                Assert.True(await TestApp.Until(() => t.Top is TomaFotografiaPage));
                 var fila = t.Store.Tables["Fotografias"].Single(r => r["CodigoEstudiante"].ToString() == "20220002");
                 Assert.Equal(File.ReadAllBytes(foto), Convert.FromBase64String(fila["ImageArray"].ToString()));
                 lista.Refresh();
-                await TestApp.Until(() => lista.ListadoEstudiantes.Count == 4);
+                Assert.True(await TestApp.Until(() => lista.ListadoEstudiantes.Count == 4));
                 Assert.Equal("fotosestudiantes/20220002.jpg", lista.ListadoEstudiantes.Single(s => s.CodigoEstudiante == "20220002").ImageUrl);
 
                 Main.CamaraPM = new CamaraPMViewModel("99999999", "", "Estudiante retirado del registro academico");
                 await App.Navigator.PushAsync(new CamaraProcesoMatricula());
                 Assert.Equal("Estudiante retirado del r", Main.CamaraPM.nombre);
                 Main.CamaraPM.TakePictureCommand.Execute(null);
-                await TestApp.Until(() => Main.CamaraPM.IsVisibleFoto);
+                Assert.True(await TestApp.Until(() => Main.CamaraPM.IsVisibleFoto));
                 Main.CamaraPM.EnviarSolicitudCommand.Execute(null);
-                await TestApp.Until(() => t.Out.ToString().Contains("Error al guardar la imagen intente nuevamente."));
-                await TestApp.Until(() => t.Top is TomaFotografiaPage);
+                Assert.True(await TestApp.Until(() => t.Out.ToString().Contains("Error al guardar la imagen intente nuevamente.")));
+                Assert.True(await TestApp.Until(() => t.Top is TomaFotografiaPage));
             }
             finally
             {
