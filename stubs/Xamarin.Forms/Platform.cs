@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Forms attributes, internals, Android platform start-up and Android-specific configuration.
 using System;
+using System.Threading;
 
 namespace Xamarin.Forms
 {
@@ -7,7 +8,43 @@ namespace Xamarin.Forms
     {
         public static bool IsInitialized { get; private set; }
 
-        public static void Init(Android.App.Activity activity, Android.OS.Bundle bundle) => IsInitialized = true;
+        // From here to the end of LoadApplication the caller is Android's main thread: awaits resume after it.
+        public static void Init(Android.App.Activity activity, Android.OS.Bundle bundle)
+        {
+            IsInitialized = true;
+            MainThread.Enter();
+        }
+    }
+
+    // Android's main thread: a continuation posted to it runs when the thread is free, one at a time.
+    sealed class MainThread : SynchronizationContext
+    {
+        static readonly object Gate = new object();
+        static readonly MainThread Instance = new MainThread();
+        [ThreadStatic] static SynchronizationContext previous;
+
+        internal static void Enter()
+        {
+            Monitor.Enter(Gate);
+            previous = Current;
+            SetSynchronizationContext(Instance);
+        }
+
+        internal static void Exit()
+        {
+            if (!Monitor.IsEntered(Gate)) return;
+            SetSynchronizationContext(previous);
+            Monitor.Exit(Gate);
+        }
+
+        public override void Post(SendOrPostCallback d, object state) => ThreadPool.QueueUserWorkItem(_ => Send(d, state));
+
+        public override void Send(SendOrPostCallback d, object state)
+        {
+            Enter();
+            try { d(state); }
+            finally { Exit(); }
+        }
     }
 }
 
@@ -19,6 +56,7 @@ namespace Xamarin.Forms.Platform.Android
         {
             Application.Current = application;
             application.SendStart();
+            MainThread.Exit();
         }
 
         public void WaitUntilInputEnds()
