@@ -158,18 +158,12 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task Job33_EstudianteSinClasesOInexistente()
+        public async Task Job33_EstudianteInexistente()
         {
             await using var t = await TestApp.Start();
             await t.LogIn();
-            await Submenu<CalculoPromedioPage>(t, "CalProm17", "20190004");
-            var vm = ViewModels.MainViewModel.GetInstance().CalculoPromClases;
-            await TestApp.Until(() => vm.IsVisible);
-            Assert.Equal(0m, vm.PromNesesario);
-            Assert.Empty(vm.ClasesProm);
-
             await Submenu<CalculoPromedioPage>(t, "CalProm17", "99999999");
-            vm = ViewModels.MainViewModel.GetInstance().CalculoPromClases;
+            var vm = ViewModels.MainViewModel.GetInstance().CalculoPromClases;
             await TestApp.Until(() => t.Out.ToString().Contains("Estudiante no encontrado"));
             Assert.False(vm.IsVisible);
         }

@@ -216,7 +216,7 @@ namespace QuasaTia.ViewModels
             var TotalN = CreditoAcumulado + CreditoActual;
             var Total = (TotalN * PromGlobalDeseado);
             var T2 = Total - NotaAcumulada;
-            var T3 = CreditoActual > 0 ? T2 / CreditoActual : 0;
+            var T3 = T2 / CreditoActual;
 
             PromNesesario = decimal.Parse(String.Format("{0:N}", T3));
 
@@ -339,7 +339,7 @@ namespace QuasaTia.ViewModels
             var TotalN = CreditoAcumulado + CreditoActual;
             var Total = TotalN * PromGlobalDeseado;
             var T2 = Total - NotaAcumulada;
-            var T3 = CreditoActual > 0 ? T2 / CreditoActual : 0;
+            var T3 = T2 / CreditoActual;
 
             PromNesesario = decimal.Parse(String.Format("{0:N}", T3));
         }
