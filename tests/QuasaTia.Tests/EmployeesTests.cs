@@ -39,7 +39,7 @@ namespace QuasaTia.Tests
         static string[] On<T>(IEnumerable<T> rows, Func<T, bool> on, Func<T, string> name) => rows.Where(on).Select(name).ToArray();
 
         [Fact]
-        public async Task EmployeesList_GroupsSearchesAndOpensAnEmployee()
+        public async Task Job19_EmpleadosAgrupadosBusquedaYSeleccion()
         {
             await using var t = await TestApp.Start();
             var vm = await OpenList(t);
@@ -61,7 +61,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task EmployeeAccess_ShowsTheDataAndEachSwitchIsKept()
+        public async Task Job20_AccesosDelEmpleadoYCadaSwitchGuardado()
         {
             await using var t = await TestApp.Start();
             await OpenList(t);
@@ -110,7 +110,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task RolesInsideAnArea_ShowAndKeepTheSwitches()
+        public async Task Job21_RolesDelAreaYSwitches()
         {
             await using var t = await TestApp.Start();
             await OpenList(t);
@@ -144,7 +144,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task CareerYears_ShowAndKeepTheSwitches()
+        public async Task Job22_AniosDeCarreraYSwitches()
         {
             await using var t = await TestApp.Start();
             await OpenList(t);
@@ -162,7 +162,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task SubjectsOfACareerYear_ShowAndKeepTheSwitches()
+        public async Task Job23_AsignaturasDelAnioYSwitches()
         {
             await using var t = await TestApp.Start();
             await OpenList(t);
@@ -185,7 +185,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task EmployeeAccess_WhenTheBackendRefuses_ShowsItsMessageAndStops()
+        public async Task Job20_ServidorRechazaMuestraMensajeYSeDetiene()
         {
             await using var t = await TestApp.Start();
             await OpenList(t);

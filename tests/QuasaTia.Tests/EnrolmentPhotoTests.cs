@@ -31,7 +31,7 @@ namespace QuasaTia.Tests
         static string Resumen(Chart c) => string.Join(";", c.Entries.Select(e => $"{e.Label}={e.Value}"));
 
         [Fact]
-        public async Task Dashboard_ShowsTotalsAndChartsComputedFromData()
+        public async Task Job17_TotalesYGraficosDelProcesoDeMatricula()
         {
             await using var t = await TestApp.Start();
             var page = Assert.IsType<ProcMatriculaPage>(await Open(t, "Mat1"));
@@ -53,7 +53,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task CompletedAndPending_ListSearchAndOpenStudent()
+        public async Task Job18_CompletadasPendientesBusquedaYEstudiante()
         {
             await using var t = await TestApp.Start();
             var page = await Open(t, "Mat1");
@@ -84,7 +84,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task PhotoStudents_ListSearchRefreshAndChoose()
+        public async Task Job24_EstudiantesSinFotoBusquedaYSeleccion()
         {
             await using var t = await TestApp.Start();
             var vm = Assert.IsType<TomaFotografiaEstudiantesViewModel>((await Open(t, "FotStu1")).BindingContext);
@@ -103,7 +103,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task Photo_TakeCancelSendAndErrors()
+        public async Task Job25_TomarCancelarEnviarYErrores()
         {
             var foto = Path.GetTempFileName();
             File.WriteAllBytes(foto, new byte[] { 0xFF, 0xD8, 1, 2, 3, 0xFF, 0xD9 });

@@ -50,7 +50,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task AssignedStudents_Grouped_Detail_Search()
+        public async Task Job26_EstudiantesAsignadosDetalleYBusqueda()
         {
             await using var t = await TestApp.Start();
             await t.LogIn("mlopez@universidad.example", "Clave456");
@@ -72,7 +72,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task Profile_ShowsCards_RefreshesAndPlainCardSheet()
+        public async Task Job27_PerfilTarjetasYRefresco()
         {
             await using var t = await TestApp.Start();
             await t.LogIn();
@@ -101,7 +101,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task DetailPopup_ListsTheStudentsRowsOfTheType()
+        public async Task Job28_DetallePorTipo()
         {
             await using var t = await TestApp.Start();
             await t.LogIn();
@@ -131,7 +131,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task SubMenu_OpensEachOption_AndNoAccessMessage()
+        public async Task Job31_SubMenuOpcionesYSinAcceso()
         {
             await using var t = await TestApp.Start();
             await t.LogIn("mlopez@universidad.example", "Clave456");

@@ -26,7 +26,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task Job34_ReporteConCaptura_Sugerencia_YManualPorArea()
+        public async Task Job34_ReporteConCapturaSugerenciaYManualPorArea()
         {
             await using var t = await TestApp.Start();
             await t.LogIn("mlopez@universidad.example", "Clave456");
@@ -58,7 +58,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task Reporte_SinTextoOSinCaptura_MuestraElMensaje_YNoEnvia()
+        public async Task Job34_SinTextoOSinCapturaMuestraMensaje()
         {
             Environment.SetEnvironmentVariable("QUASATIA_CAMERA_PHOTO", null);
             await using var t = await TestApp.Start();
@@ -78,7 +78,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task Manual_AdministradorAbreElSuyo_SinAreaMuestraElMensaje()
+        public async Task Job34_ManualDelAdministradorYSinArea()
         {
             await using var t = await TestApp.Start();
             await t.LogIn();

@@ -25,7 +25,7 @@ namespace QuasaTia.Tests
             t.Store.Tables[table].Where(r => r[key].ToString() == code).Select(r => r.ToJsonString()).ToArray();
 
         [Fact]
-        public async Task Clases_y_modulos_por_estudiante_y_sin_matricula()
+        public async Task Job11_ClasesYModulosYSinMatricula()
         {
             await using var t = await TestApp.Start();
             await t.LogIn();
@@ -48,7 +48,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task Detalle_de_modulo_desde_la_lista_de_modulos()
+        public async Task Job12_DetalleDelModulo()
         {
             await using var t = await TestApp.Start();
             await t.LogIn();
@@ -87,7 +87,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task Clinica_consultas_incapacidades_y_mensajes()
+        public async Task Job13_ConsultasIncapacidadesYMensajes()
         {
             await using var t = await TestApp.Start();
             await t.LogIn();
@@ -110,7 +110,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task Permisos_lista_filtro_por_periodo_y_sin_permisos()
+        public async Task Job14_PermisosFiltroPorPeriodoYSinPermisos()
         {
             await using var t = await TestApp.Start();
             await t.LogIn();
@@ -144,7 +144,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task Complementos_computadora_y_bicicleta()
+        public async Task Job15_ComputadoraYBicicleta()
         {
             await using var t = await TestApp.Start();
             await t.LogIn();
@@ -172,7 +172,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task Cargos_becas_saldo_detalle_y_sin_becas()
+        public async Task Job16_SaldoDetalleYSinBecas()
         {
             await using var t = await TestApp.Start();
             await t.LogIn();
