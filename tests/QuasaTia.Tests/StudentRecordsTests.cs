@@ -62,7 +62,7 @@ namespace QuasaTia.Tests
             Assert.Equal(new[] { " 92.00", " 65.00", " 0.00" }, m.DETALLECALIFICAION_TRA_RUT.Select(r => r.CalificacionxDiaAH));
             Assert.Equal("07/09/2026", m.DETALLECALIFICAION_TRA_RUT[0].FechaNotaAH);
             Assert.True(m.DETALLECALIFICAION_TRA_RUT[0].V5 && !m.DETALLECALIFICAION_TRA_RUT[0].V6);
-            Assert.Equal(Xamarin.Forms.Color.Red, m.DETALLECALIFICAION_TRA_RUT[1].AlertColorCalif);
+            Assert.Equal(new[] { Xamarin.Forms.Color.Black, Xamarin.Forms.Color.Black, Xamarin.Forms.Color.Red }, m.DETALLECALIFICAION_TRA_RUT.Select(r => r.AlertColorCalif));
             Assert.Equal(new[] { "Examen oral de cultivos", "Informe escrito de cosecha" }, m.EVAESTRATEGIA.Select(e => e.Descripcion));
             Assert.Equal(("Módulo de Producción Vegetal", " 36.63", " 24.68", " 61.31"), (m.Asignatura, m.TotalTrabRutinario, m.TotalEvaOralEsc, m.NotaTotal));
             Assert.True(m.IsVisibleResumen);

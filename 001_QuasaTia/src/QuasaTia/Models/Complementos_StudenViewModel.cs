@@ -15,15 +15,76 @@ namespace QuasaTia.Models
         private ApiService apiService;
         private DialogService dialogService;
         private string codigoEstudiante;
-        private bool isRefreshing, isvisibleConex;
-        private string notPc, notBicicleta;
+        private bool isRefreshing;
+        private bool isvisibleConex;
+        private string notPc;
+        private string notBicicleta;
 
         public ObservableCollection<Complementos_PCStudenItemViewModel> COMPU { get; set; }
         public ObservableCollection<Bicicleta> BICICLETA1 { get; set; }
-        public bool IsRefreshing { get => isRefreshing; set { isRefreshing = value; NotifyPropertyChanged(); } }
-        public bool IsvisibleConex { get => isvisibleConex; set { isvisibleConex = value; NotifyPropertyChanged(); } }
-        public string NotPc { get => notPc; set { notPc = value; NotifyPropertyChanged(); } }
-        public string NotBicicleta { get => notBicicleta; set { notBicicleta = value; NotifyPropertyChanged(); } }
+        public bool IsRefreshing
+        {
+            get
+            {
+                return isRefreshing;
+            }
+            set
+            {
+                if (isRefreshing != value)
+                {
+                    isRefreshing = value;
+                    NotifyPropertyChanged("IsRefreshing");
+                }
+            }
+        }
+
+        public bool IsvisibleConex
+        {
+            get
+            {
+                return isvisibleConex;
+            }
+            set
+            {
+                if (isvisibleConex != value)
+                {
+                    isvisibleConex = value;
+                    NotifyPropertyChanged("IsvisibleConex");
+                }
+            }
+        }
+
+        public string NotPc
+        {
+            get
+            {
+                return notPc;
+            }
+            set
+            {
+                if (notPc != value)
+                {
+                    notPc = value;
+                    NotifyPropertyChanged("NotPc");
+                }
+            }
+        }
+
+        public string NotBicicleta
+        {
+            get
+            {
+                return notBicicleta;
+            }
+            set
+            {
+                if (notBicicleta != value)
+                {
+                    notBicicleta = value;
+                    NotifyPropertyChanged("NotBicicleta");
+                }
+            }
+        }
 
         public Complementos_StudenViewModel(string codigoEstudiante, string fullName)
         {

@@ -71,7 +71,7 @@ namespace QuasaTia.Services
 
         private async Task<Response> Send(string urlBase, string servicePrefix, string controller, string tokenType, string accessToken, object model, Func<string, object> read)
         {
-            await Task.Yield(); // the answer never comes back before the caller goes on, as on the phone's network
+            await Task.Yield();
             try
             {
                 var request = new HttpRequestMessage(model == null ? HttpMethod.Get : HttpMethod.Post, new Uri(new Uri(urlBase), servicePrefix + controller));

@@ -17,22 +17,148 @@ namespace QuasaTia.ViewModels
         private string codigoEstudiante;
         private string codigoModulo;
         private string tipoActividad;
-        private bool isRefreshing, isIndicator, isvisibleConex, isVisibleResumen;
-        private string asignatura, notaTotal, totalTrabRutinario, totalEvaOralEsc;
+        private bool isRefreshing;
+        private bool isIndicator;
+        private bool isvisibleConex;
+        private bool isVisibleResumen;
+        private string asignatura;
+        private string notaTotal;
+        private string totalTrabRutinario;
+        private string totalEvaOralEsc;
         private string[] t = new string[6];
 
         public ObservableCollection<EvaluacionPorModuloTRItemViewModel> DETALLECALIFICAION_TRA_RUT { get; set; }
         public ObservableCollection<EvaluacionEstrategiaAHItemViewModel> EVAESTRATEGIA { get; set; }
         public ObservableCollection<DescripcionNotaAHItemViewModel> DESCRIPCIONES { get; set; }
 
-        public bool IsRefreshing { get => isRefreshing; set { isRefreshing = value; NotifyPropertyChanged(); } }
-        public bool IsIndicator { get => isIndicator; set { isIndicator = value; NotifyPropertyChanged(); } }
-        public bool IsvisibleConex { get => isvisibleConex; set { isvisibleConex = value; NotifyPropertyChanged(); } }
-        public bool IsVisibleResumen { get => isVisibleResumen; set { isVisibleResumen = value; NotifyPropertyChanged(); } }
-        public string Asignatura { get => asignatura; set { asignatura = value; NotifyPropertyChanged(); } }
-        public string NotaTotal { get => notaTotal; set { notaTotal = value; NotifyPropertyChanged(); } }
-        public string TotalTrabRutinario { get => totalTrabRutinario; set { totalTrabRutinario = value; NotifyPropertyChanged(); } }
-        public string TotalEvaOralEsc { get => totalEvaOralEsc; set { totalEvaOralEsc = value; NotifyPropertyChanged(); } }
+        public bool IsRefreshing
+        {
+            get
+            {
+                return isRefreshing;
+            }
+            set
+            {
+                if (isRefreshing != value)
+                {
+                    isRefreshing = value;
+                    NotifyPropertyChanged("IsRefreshing");
+                }
+            }
+        }
+
+        public bool IsIndicator
+        {
+            get
+            {
+                return isIndicator;
+            }
+            set
+            {
+                if (isIndicator != value)
+                {
+                    isIndicator = value;
+                    NotifyPropertyChanged("IsIndicator");
+                }
+            }
+        }
+
+        public bool IsvisibleConex
+        {
+            get
+            {
+                return isvisibleConex;
+            }
+            set
+            {
+                if (isvisibleConex != value)
+                {
+                    isvisibleConex = value;
+                    NotifyPropertyChanged("IsvisibleConex");
+                }
+            }
+        }
+
+        public bool IsVisibleResumen
+        {
+            get
+            {
+                return isVisibleResumen;
+            }
+            set
+            {
+                if (isVisibleResumen != value)
+                {
+                    isVisibleResumen = value;
+                    NotifyPropertyChanged("IsVisibleResumen");
+                }
+            }
+        }
+
+        public string Asignatura
+        {
+            get
+            {
+                return asignatura;
+            }
+            set
+            {
+                if (asignatura != value)
+                {
+                    asignatura = value;
+                    NotifyPropertyChanged("Asignatura");
+                }
+            }
+        }
+
+        public string NotaTotal
+        {
+            get
+            {
+                return notaTotal;
+            }
+            set
+            {
+                if (notaTotal != value)
+                {
+                    notaTotal = value;
+                    NotifyPropertyChanged("NotaTotal");
+                }
+            }
+        }
+
+        public string TotalTrabRutinario
+        {
+            get
+            {
+                return totalTrabRutinario;
+            }
+            set
+            {
+                if (totalTrabRutinario != value)
+                {
+                    totalTrabRutinario = value;
+                    NotifyPropertyChanged("TotalTrabRutinario");
+                }
+            }
+        }
+
+        public string TotalEvaOralEsc
+        {
+            get
+            {
+                return totalEvaOralEsc;
+            }
+            set
+            {
+                if (totalEvaOralEsc != value)
+                {
+                    totalEvaOralEsc = value;
+                    NotifyPropertyChanged("TotalEvaOralEsc");
+                }
+            }
+        }
+
         public string T1 => t[0];
         public string T2 => t[1];
         public string T3 => t[2];
@@ -139,7 +265,7 @@ namespace QuasaTia.ViewModels
                     CalificacionXDia = r.CalificacionXDia,
                     N1 = r.N1, N2 = r.N2, N3 = r.N3, N4 = r.N4, N5 = r.N5, N6 = r.N6,
                     V1 = IsVisibleT1, V2 = IsVisibleT2, V3 = IsVisibleT3, V4 = IsVisibleT4, V5 = IsVisibleT5, V6 = IsVisibleT6,
-                    AlertColorCalif = r.CalificacionXDia < 70 ? Xamarin.Forms.Color.Red : Xamarin.Forms.Color.Green,
+                    AlertColorCalif = r.CalificacionXDia < 60 ? Xamarin.Forms.Color.Red : Xamarin.Forms.Color.Black,
                 });
             }
         }

@@ -51,7 +51,7 @@ namespace QuasaTia.ViewModels
                 if (this.isRemembered != value)
                 {
                     this.isRemembered = value;
-                    this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(RolAsignado)));
+                    this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("RolAsignado"));
 
                     User User_local = DataSQLite.Instancia.GetAllUser().FirstOrDefault();
                     Parameter Parameter_local = DataSQLite.Instancia.GetAllParam().FirstOrDefault();

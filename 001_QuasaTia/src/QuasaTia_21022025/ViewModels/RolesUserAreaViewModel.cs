@@ -67,7 +67,7 @@ namespace QuasaTia.ViewModels
                 if (this.isRemembered != value)
                 {
                     this.isRemembered = value;
-                    this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(RolAsignado)));
+                    this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("RolAsignado"));
 
 
 

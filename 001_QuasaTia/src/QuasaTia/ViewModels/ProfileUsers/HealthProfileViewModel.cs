@@ -134,7 +134,14 @@ namespace QuasaTia.ViewModels.ProfileUsers
             this.ReloadResumen((List<HealthProfile>)response.Result);
         }
 
-        public ICommand RefreshCommandREqui => new RelayCommand(Refresh);
+        public ICommand RefreshCommandREqui
+        {
+            get
+            {
+                return new RelayCommand(Refresh);
+            }
+        }
+
         public void Refresh()
         {
             this.IsRefreshing = true;

@@ -10,6 +10,8 @@ using QuasaTia.Controls;
 
 namespace QuasaTia.Views.FormsRegistro
 {
+    using View = Xamarin.Forms.View;
+
     [XamlCompilation(XamlCompilationOptions.Compile)]
     [Preserve(AllMembers = true)]
     public partial class Styles : ResourceDictionary
@@ -58,9 +60,9 @@ namespace QuasaTia.Views.FormsRegistro
             entryStyle.Setters.Add(CreateSetter(VisualElement.BackgroundColorProperty, Color.Transparent));
             entryStyle.Setters.Add(CreateSetter(Entry.TextColorProperty, new DynamicResource("Gray-White")));
             entryStyle.Setters.Add(CreateSetter(Entry.FontSizeProperty, 16d));
-            entryStyle.Setters.Add(CreateSetter(Xamarin.Forms.View.MarginProperty, new Thickness(15d, 0d)));
+            entryStyle.Setters.Add(CreateSetter(View.MarginProperty, new Thickness(15d, 0d)));
             entryStyle.Setters.Add(CreateSetter(VisualElement.HeightRequestProperty, 40d));
-            entryStyle.Setters.Add(CreateSetter(Xamarin.Forms.View.VerticalOptionsProperty, LayoutOptions.CenterAndExpand));
+            entryStyle.Setters.Add(CreateSetter(View.VerticalOptionsProperty, LayoutOptions.CenterAndExpand));
             entryStyle.Setters.Add(CreateSetter(Entry.ReturnTypeProperty, ReturnType.Done));
             Add("EntryStyle", entryStyle);
 
@@ -100,16 +102,16 @@ namespace QuasaTia.Views.FormsRegistro
 
             var gradientViewStyle = new Style(typeof(SfGradientView));
             gradientViewStyle.Setters.Add(CreateSetter(VisualElement.OpacityProperty, 0.82));
-            gradientViewStyle.Setters.Add(CreateSetter(Xamarin.Forms.View.VerticalOptionsProperty, LayoutOptions.FillAndExpand));
-            gradientViewStyle.Setters.Add(CreateSetter(Xamarin.Forms.View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand));
+            gradientViewStyle.Setters.Add(CreateSetter(View.VerticalOptionsProperty, LayoutOptions.FillAndExpand));
+            gradientViewStyle.Setters.Add(CreateSetter(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand));
             gradientViewStyle.Setters.Add(CreateSetter(SfGradientView.BackgroundBrushProperty,
                 CreateDiagonalBrush((Color)StaticResource("GradientEndColor"), (Color)StaticResource("GradientStartColor"))));
             Add("SfGradientViewStyle", gradientViewStyle);
 
             var gradientStyle = new Style(typeof(SfGradientView));
             gradientStyle.Setters.Add(CreateSetter(VisualElement.OpacityProperty, 1d));
-            gradientStyle.Setters.Add(CreateSetter(Xamarin.Forms.View.VerticalOptionsProperty, LayoutOptions.FillAndExpand));
-            gradientStyle.Setters.Add(CreateSetter(Xamarin.Forms.View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand));
+            gradientStyle.Setters.Add(CreateSetter(View.VerticalOptionsProperty, LayoutOptions.FillAndExpand));
+            gradientStyle.Setters.Add(CreateSetter(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand));
             gradientStyle.Setters.Add(CreateSetter(SfGradientView.BackgroundBrushProperty,
                 CreateDiagonalBrush((Color)StaticResource("GradientStart"), (Color)StaticResource("GradientEnd"))));
             Add("SfGradientStyle", gradientStyle);
@@ -125,14 +127,14 @@ namespace QuasaTia.Views.FormsRegistro
             formBorderStyle.Setters.Add(CreateSetter(SfBorder.BorderColorProperty, new DynamicResource("Gray-300")));
             formBorderStyle.Setters.Add(CreateSetter(SfBorder.CornerRadiusProperty, new Thickness(4d)));
             formBorderStyle.Setters.Add(CreateSetter(Layout.PaddingProperty, new Thickness(12d, 8d)));
-            formBorderStyle.Setters.Add(CreateSetter(Xamarin.Forms.View.MarginProperty, new Thickness(0d, 8d)));
+            formBorderStyle.Setters.Add(CreateSetter(View.MarginProperty, new Thickness(0d, 8d)));
             formBorderStyle.Setters.Add(CreateSetter(SfBorder.BackgroundColorProperty, new DynamicResource("Gray-White")));
             Add("FormBorderStyle", formBorderStyle);
 
             var businessFormBorderStyle = new Style(typeof(SfBorder));
             businessFormBorderStyle.Setters.Add(CreateSetter(SfBorder.BorderColorProperty, new DynamicResource("Gray-300")));
             businessFormBorderStyle.Setters.Add(CreateSetter(SfBorder.CornerRadiusProperty, new Thickness(4d)));
-            businessFormBorderStyle.Setters.Add(CreateSetter(Xamarin.Forms.View.VerticalOptionsProperty, LayoutOptions.CenterAndExpand));
+            businessFormBorderStyle.Setters.Add(CreateSetter(View.VerticalOptionsProperty, LayoutOptions.CenterAndExpand));
             businessFormBorderStyle.Setters.Add(CreateSetter(SfBorder.BackgroundColorProperty, new DynamicResource("Gray-White")));
             Add("BusinessFormBorderStyle", businessFormBorderStyle);
 
@@ -155,7 +157,7 @@ namespace QuasaTia.Views.FormsRegistro
             comboBoxStyle.Setters.Add(CreateSetter(SfComboBox.TextColorProperty, new DynamicResource("Gray-700")));
             comboBoxStyle.Setters.Add(CreateSetter(SfComboBox.ShowBorderProperty, false));
             comboBoxStyle.Setters.Add(CreateSetter(SfComboBox.WatermarkColorProperty, new DynamicResource("Gray-700")));
-            comboBoxStyle.Setters.Add(CreateSetter(Xamarin.Forms.View.MarginProperty, new Thickness(8d, 3d, 0d, -3d)));
+            comboBoxStyle.Setters.Add(CreateSetter(View.MarginProperty, new Thickness(8d, 3d, 0d, -3d)));
             comboBoxStyle.Setters.Add(CreateSetter(VisualElement.HeightRequestProperty, 40d));
             Add("ComboBoxStyle", comboBoxStyle);
 
@@ -164,15 +166,15 @@ namespace QuasaTia.Views.FormsRegistro
             entryTextBoxStyle.Setters.Add(CreateSetter(Entry.FontSizeProperty, 16d));
             entryTextBoxStyle.Setters.Add(CreateSetter(Entry.TextColorProperty, new DynamicResource("Gray-900")));
             entryTextBoxStyle.Setters.Add(CreateSetter(Entry.PlaceholderColorProperty, new DynamicResource("Gray-700")));
-            entryTextBoxStyle.Setters.Add(CreateSetter(Xamarin.Forms.View.MarginProperty, new Thickness(12d, 0d)));
+            entryTextBoxStyle.Setters.Add(CreateSetter(View.MarginProperty, new Thickness(12d, 0d)));
             entryTextBoxStyle.Setters.Add(CreateSetter(VisualElement.HeightRequestProperty, 40d));
             Add("EntryTextBoxStyle", entryTextBoxStyle);
 
             var socialIconButtonStyle = new Style(typeof(SfButton));
             socialIconButtonStyle.Setters.Add(CreateSetter(SfButton.FontSizeProperty, 18d));
             socialIconButtonStyle.Setters.Add(CreateSetter(SfBorder.CornerRadiusProperty, new Thickness(22d)));
-            socialIconButtonStyle.Setters.Add(CreateSetter(Xamarin.Forms.View.VerticalOptionsProperty, LayoutOptions.Center));
-            socialIconButtonStyle.Setters.Add(CreateSetter(Xamarin.Forms.View.HorizontalOptionsProperty, LayoutOptions.Center));
+            socialIconButtonStyle.Setters.Add(CreateSetter(View.VerticalOptionsProperty, LayoutOptions.Center));
+            socialIconButtonStyle.Setters.Add(CreateSetter(View.HorizontalOptionsProperty, LayoutOptions.Center));
             socialIconButtonStyle.Setters.Add(CreateSetter(SfButton.VerticalTextAlignmentProperty, TextAlignment.Center));
             socialIconButtonStyle.Setters.Add(CreateSetter(SfButton.HorizontalTextAlignmentProperty, TextAlignment.Center));
             socialIconButtonStyle.Setters.Add(CreateSetter(SfButton.FontFamilyProperty, StaticResource("FontIcons")));
