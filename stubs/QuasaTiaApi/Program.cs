@@ -35,7 +35,7 @@ public static class Server
             await gate.WaitAsync();
             try
             {
-                if (path.StartsWith("/api/") && !path.StartsWith("/api/users/") && !store.Tokens.Contains(ctx.Request.Headers.Authorization.ToString().Split(' ').Last()))
+                if (path.StartsWith("/api/") && (!path.StartsWith("/api/users/") || path == "/api/users/login" && ctx.Request.Headers.Authorization.Count > 0) && !store.Tokens.Contains(ctx.Request.Headers.Authorization.ToString().Split(' ').Last()))
                     await Results.Text("Authorization has been denied for this request.", statusCode: 401).ExecuteAsync(ctx);
                 else await next();
             }
