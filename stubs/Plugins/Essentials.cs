@@ -18,16 +18,14 @@ namespace Xamarin.Essentials
     {
         readonly string name;
 
-        DevicePlatform(string name) => this.name = name;
-
-        public static DevicePlatform Android { get; } = new DevicePlatform("Android");
+        internal DevicePlatform(string name) => this.name = name;
 
         public override string ToString() => name ?? "";
     }
 
     public static class DeviceInfo
     {
-        public static DevicePlatform Platform => DevicePlatform.Android;
+        public static DevicePlatform Platform { get; } = new DevicePlatform("Android");
 
         public static string Manufacturer => "unknown";
     }

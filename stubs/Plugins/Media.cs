@@ -11,13 +11,9 @@ namespace Plugin.Media.Abstractions
 
     public enum PhotoSize { Medium, MaxWidthHeight }
 
-    public class StoreMediaOptions
+    public class StoreCameraMediaOptions
     {
         public string Directory { get; set; }
-    }
-
-    public class StoreCameraMediaOptions : StoreMediaOptions
-    {
         public bool SaveToAlbum { get; set; }
         public bool? AllowCropping { get; set; }
         public CameraDevice DefaultCamera { get; set; }
@@ -32,11 +28,11 @@ namespace Plugin.Media.Abstractions
 
     public class MediaFile : IDisposable
     {
-        internal MediaFile(string path) => Path = path;
+        readonly string path;
 
-        public string Path { get; }
+        internal MediaFile(string path) => this.path = path;
 
-        public Stream GetStream() => File.OpenRead(Path);
+        public Stream GetStream() => File.OpenRead(path);
 
         public void Dispose() { }
     }

@@ -22,14 +22,10 @@ namespace Microcharts
         public float LabelTextSize { get; set; }
     }
 
-    public class PointChart : Chart
+    public class BarChart : Chart
     {
         public PointMode PointMode { get; set; }
         public float PointSize { get; set; }
-    }
-
-    public class BarChart : PointChart
-    {
     }
 
     public class DonutChart : Chart

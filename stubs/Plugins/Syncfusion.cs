@@ -23,7 +23,7 @@ namespace Syncfusion.XForms.Buttons
 {
     public class SfButton : SfBorder
     {
-        public static readonly BindableProperty BackgroundGradientProperty = BindableProperty.Create("BackgroundGradient", typeof(SfGradientBrush), typeof(SfButton), null);
+        public static readonly BindableProperty BackgroundGradientProperty = BindableProperty.Create("BackgroundGradient", typeof(SfLinearGradientBrush), typeof(SfButton), null);
         public static readonly BindableProperty TextColorProperty = BindableProperty.Create("TextColor", typeof(Color), typeof(SfButton), default(Color));
         public static readonly BindableProperty FontFamilyProperty = BindableProperty.Create("FontFamily", typeof(string), typeof(SfButton), null);
         public static readonly BindableProperty FontSizeProperty = BindableProperty.Create("FontSize", typeof(double), typeof(SfButton), 14d);
@@ -64,22 +64,18 @@ namespace Syncfusion.XForms.Graphics
         public double Offset { get; set; }
     }
 
-    public abstract class SfGradientBrush : BindableObject
+    public class SfLinearGradientBrush : BindableObject
     {
-        public ObservableCollection<SfGradientStop> GradientStops { get; set; } = new ObservableCollection<SfGradientStop>();
-    }
-
-    public class SfLinearGradientBrush : SfGradientBrush
-    {
+        public ObservableCollection<SfGradientStop> GradientStops { get; } = new ObservableCollection<SfGradientStop>();
         public Point StartPoint { get; set; }
         public Point EndPoint { get; set; }
     }
 
     public class SfGradientView : View
     {
-        public static readonly BindableProperty BackgroundBrushProperty = BindableProperty.Create(nameof(BackgroundBrush), typeof(SfGradientBrush), typeof(SfGradientView), null);
+        public static readonly BindableProperty BackgroundBrushProperty = BindableProperty.Create(nameof(BackgroundBrush), typeof(SfLinearGradientBrush), typeof(SfGradientView), null);
 
-        public SfGradientBrush BackgroundBrush { get => (SfGradientBrush)GetValue(BackgroundBrushProperty); set => SetValue(BackgroundBrushProperty, value); }
+        public SfLinearGradientBrush BackgroundBrush { get => (SfLinearGradientBrush)GetValue(BackgroundBrushProperty); set => SetValue(BackgroundBrushProperty, value); }
     }
 }
 
@@ -118,11 +114,7 @@ namespace Syncfusion.SfDataGrid.XForms
 
     public class QueryCellStyleEventArgs : EventArgs
     {
-        public QueryCellStyleEventArgs(int columnIndex, object cellValue)
-        {
-            ColumnIndex = columnIndex;
-            CellValue = cellValue;
-        }
+        QueryCellStyleEventArgs() { }
 
         public int ColumnIndex { get; }
         public object CellValue { get; }

@@ -103,33 +103,25 @@ namespace Xamarin.Forms
 
     public class AbsoluteLayout : Layout<View>
     {
-        public static readonly BindableProperty LayoutBoundsProperty = BindableProperty.CreateAttached("LayoutBounds", typeof(object), typeof(AbsoluteLayout));
-        public static readonly BindableProperty LayoutFlagsProperty = BindableProperty.CreateAttached("LayoutFlags", typeof(object), typeof(AbsoluteLayout));
+        public static readonly BindableProperty LayoutBoundsProperty = BindableProperty.Create("LayoutBounds", typeof(object), typeof(AbsoluteLayout));
+        public static readonly BindableProperty LayoutFlagsProperty = BindableProperty.Create("LayoutFlags", typeof(object), typeof(AbsoluteLayout));
     }
 
     public class Grid : Layout<View>
     {
-        public static readonly BindableProperty RowProperty = BindableProperty.CreateAttached("Row", typeof(int), typeof(Grid));
-        public static readonly BindableProperty ColumnProperty = BindableProperty.CreateAttached("Column", typeof(int), typeof(Grid));
-        public static readonly BindableProperty RowSpanProperty = BindableProperty.CreateAttached("RowSpan", typeof(int), typeof(Grid), 1);
-        public static readonly BindableProperty ColumnSpanProperty = BindableProperty.CreateAttached("ColumnSpan", typeof(int), typeof(Grid), 1);
+        public static readonly BindableProperty RowProperty = BindableProperty.Create("Row", typeof(int), typeof(Grid));
+        public static readonly BindableProperty ColumnProperty = BindableProperty.Create("Column", typeof(int), typeof(Grid));
+        public static readonly BindableProperty RowSpanProperty = BindableProperty.Create("RowSpan", typeof(int), typeof(Grid), 1);
+        public static readonly BindableProperty ColumnSpanProperty = BindableProperty.Create("ColumnSpan", typeof(int), typeof(Grid), 1);
 
         public double RowSpacing { get; set; } = 6;
         public double ColumnSpacing { get; set; } = 6;
-        public RowDefinitionCollection RowDefinitions { get; set; } = new RowDefinitionCollection();
-        public ColumnDefinitionCollection ColumnDefinitions { get; set; } = new ColumnDefinitionCollection();
+        public IList<RowDefinition> RowDefinitions { get; } = new List<RowDefinition>();
+        public IList<ColumnDefinition> ColumnDefinitions { get; } = new List<ColumnDefinition>();
 
         public static void SetRow(BindableObject bindable, int value) => bindable.SetValue(RowProperty, value);
         public static void SetColumn(BindableObject bindable, int value) => bindable.SetValue(ColumnProperty, value);
         public static void SetRowSpan(BindableObject bindable, int value) => bindable.SetValue(RowSpanProperty, value);
-    }
-
-    public sealed class RowDefinitionCollection : List<RowDefinition>
-    {
-    }
-
-    public sealed class ColumnDefinitionCollection : List<ColumnDefinition>
-    {
     }
 
     public sealed class RowDefinition : BindableObject
@@ -156,24 +148,18 @@ namespace Xamarin.Forms
 
     public static class BindableLayout
     {
-        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.CreateAttached("ItemsSource", typeof(System.Collections.IEnumerable), typeof(Layout<View>));
-        public static readonly BindableProperty ItemTemplateProperty = BindableProperty.CreateAttached("ItemTemplate", typeof(DataTemplate), typeof(Layout<View>));
+        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create("ItemsSource", typeof(System.Collections.IEnumerable), typeof(Layout<View>));
+        public static readonly BindableProperty ItemTemplateProperty = BindableProperty.Create("ItemTemplate", typeof(DataTemplate), typeof(Layout<View>));
     }
 
     public class Shell : Page
     {
-        public static readonly BindableProperty NavBarIsVisibleProperty = BindableProperty.CreateAttached("NavBarIsVisible", typeof(bool), typeof(Shell), true);
+        public static readonly BindableProperty NavBarIsVisibleProperty = BindableProperty.Create("NavBarIsVisible", typeof(bool), typeof(Shell), true);
     }
 
-    public abstract class ItemsView<TVisual> : View where TVisual : BindableObject
+    public class ListView : View
     {
-        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create("ItemsSource", typeof(System.Collections.IEnumerable), typeof(ItemsView<TVisual>));
-
-        public DataTemplate ItemTemplate { get; set; }
-    }
-
-    public class ListView : ItemsView<Cell>
-    {
+        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create("ItemsSource", typeof(System.Collections.IEnumerable), typeof(ListView));
         public static readonly BindableProperty IsRefreshingProperty = BindableProperty.Create("IsRefreshing", typeof(bool), typeof(ListView));
         public static readonly BindableProperty RefreshCommandProperty = BindableProperty.Create("RefreshCommand", typeof(System.Windows.Input.ICommand), typeof(ListView));
 
@@ -181,13 +167,10 @@ namespace Xamarin.Forms
         public SeparatorVisibility SeparatorVisibility { get; set; }
         public ScrollBarVisibility VerticalScrollBarVisibility { get; set; }
         public ListViewSelectionMode SelectionMode { get; set; } = ListViewSelectionMode.Single;
+        public DataTemplate ItemTemplate { get; set; }
     }
 
-    public abstract class Cell : Element
-    {
-    }
-
-    public class ViewCell : Cell
+    public class ViewCell : Element
     {
         public View View { get; set; }
     }
@@ -201,24 +184,15 @@ namespace Xamarin.Forms
     {
     }
 
-    public abstract class GestureRecognizer : Element, IGestureRecognizer
-    {
-    }
-
-    public sealed class TapGestureRecognizer : GestureRecognizer
+    public sealed class TapGestureRecognizer : Element, IGestureRecognizer
     {
         public static readonly BindableProperty CommandProperty = BindableProperty.Create("Command", typeof(System.Windows.Input.ICommand), typeof(TapGestureRecognizer));
     }
 
     public class ItemTappedEventArgs : EventArgs
     {
-        public ItemTappedEventArgs(object group, object item)
-        {
-            Group = group;
-            Item = item;
-        }
+        public ItemTappedEventArgs(object group, object item) => Item = item;
 
-        public object Group { get; }
         public object Item { get; }
     }
 

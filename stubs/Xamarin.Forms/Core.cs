@@ -3,35 +3,25 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Xamarin.Forms.Internals;
 
 namespace Xamarin.Forms
 {
-    public enum BindingMode { Default, TwoWay, OneWay, OneWayToSource, OneTime }
+    public enum BindingMode { Default, TwoWay, OneWay }
 
     public sealed class BindableProperty
     {
-        public delegate void BindingPropertyChangedDelegate(BindableObject bindable, object oldValue, object newValue);
-
         BindableProperty() { }
 
-        public string PropertyName { get; private set; }
-        public Type ReturnType { get; private set; }
-        public Type DeclaringType { get; private set; }
-        public object DefaultValue { get; private set; }
-        internal BindingPropertyChangedDelegate Changed;
+        internal string PropertyName { get; private set; }
+        internal object DefaultValue { get; private set; }
 
-        public static BindableProperty Create(string propertyName, Type returnType, Type declaringType, object defaultValue = null,
-            BindingMode defaultBindingMode = BindingMode.OneWay, BindingPropertyChangedDelegate propertyChanged = null)
+        public static BindableProperty Create(string propertyName, Type returnType, Type declaringType, object defaultValue = null)
         {
             if (defaultValue == null && returnType.IsValueType) defaultValue = Activator.CreateInstance(returnType);
-            return new BindableProperty { PropertyName = propertyName, ReturnType = returnType, DeclaringType = declaringType, DefaultValue = defaultValue, Changed = propertyChanged };
+            return new BindableProperty { PropertyName = propertyName, DefaultValue = defaultValue };
         }
-
-        public static BindableProperty CreateAttached(string propertyName, Type returnType, Type declaringType, object defaultValue = null)
-            => Create(propertyName, returnType, declaringType, defaultValue);
     }
 
     public abstract class BindingBase
@@ -42,14 +32,7 @@ namespace Xamarin.Forms
     {
         public Binding(string path, BindingMode mode = BindingMode.Default, IValueConverter converter = null, object converterParameter = null, string stringFormat = null, object source = null)
         {
-            Path = path;
-            Mode = mode;
-            Source = source;
         }
-
-        public string Path { get; }
-        public BindingMode Mode { get; }
-        public object Source { get; }
     }
 
     public interface IValueConverter
@@ -80,13 +63,12 @@ namespace Xamarin.Forms
             var old = GetValue(property);
             if (Equals(old, value)) return;
             values[property] = value;
-            property.Changed?.Invoke(this, old, value);
             OnPropertyChanged(property.PropertyName);
         }
 
         public void SetBinding(BindableProperty targetProperty, BindingBase binding) => Bindings[targetProperty] = binding;
 
-        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        void OnPropertyChanged(string propertyName)
             => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
     }
 
@@ -119,7 +101,7 @@ namespace Xamarin.Forms
         public static T FindByName<T>(this Element element, string name) => (T)element.FindByName(name);
     }
 
-    public abstract class NavigableElement : Element
+    public class VisualElement : Element
     {
         public Style Style { get; set; }
 
@@ -132,10 +114,7 @@ namespace Xamarin.Forms
                 return new NavigationProxy(null);
             }
         }
-    }
 
-    public class VisualElement : NavigableElement
-    {
         public static readonly BindableProperty BackgroundColorProperty = BindableProperty.Create(nameof(BackgroundColor), typeof(Color), typeof(VisualElement), Color.Default);
         public static readonly BindableProperty HeightRequestProperty = BindableProperty.Create(nameof(HeightRequest), typeof(double), typeof(VisualElement), -1d);
         public static readonly BindableProperty OpacityProperty = BindableProperty.Create("Opacity", typeof(double), typeof(VisualElement), 1d);
@@ -187,11 +166,7 @@ namespace Xamarin.Forms
         public IList<T> Children { get; } = new List<T>();
     }
 
-    public class TemplatedView : Layout
-    {
-    }
-
-    public class ContentView : TemplatedView
+    public class ContentView : Layout
     {
         View content;
 
@@ -237,11 +212,7 @@ namespace Xamarin.Forms
         }
     }
 
-    public class TemplatedPage : Page
-    {
-    }
-
-    public class ContentPage : TemplatedPage
+    public class ContentPage : Page
     {
         View content;
 
@@ -252,15 +223,11 @@ namespace Xamarin.Forms
         }
     }
 
-    public abstract class MultiPage<T> : Page where T : Page
+    public class TabbedPage : Page
     {
-        public IList<T> Children { get; }
+        public IList<Page> Children { get; }
 
-        protected MultiPage() => Children = new ChildList<T>(this);
-    }
-
-    public class TabbedPage : MultiPage<Page>
-    {
+        public TabbedPage() => Children = new ChildList<Page>(this);
     }
 
     public class MasterDetailPage : Page
@@ -269,7 +236,6 @@ namespace Xamarin.Forms
 
         public Page Master { get => master; set { master = value; if (value != null) value.ParentElement = this; } }
         public Page Detail { get => detail; set { detail = value; if (value != null) value.ParentElement = this; } }
-        public bool IsPresented { get; set; }
     }
 
     sealed class ChildList<T> : System.Collections.ObjectModel.Collection<T> where T : Element
@@ -288,12 +254,10 @@ namespace Xamarin.Forms
     public interface INavigation
     {
         IReadOnlyList<Page> NavigationStack { get; }
-        IReadOnlyList<Page> ModalStack { get; }
         Task PushAsync(Page page);
         Task<Page> PopAsync();
         Task PopToRootAsync();
         Task PushModalAsync(Page page);
-        Task<Page> PopModalAsync();
     }
 
     sealed class NavigationProxy : INavigation
@@ -305,7 +269,6 @@ namespace Xamarin.Forms
         static List<Page> Modals => Application.Current?.Modals ?? Application.NoAppModals;
 
         public IReadOnlyList<Page> NavigationStack => owner?.Pages.ToList() ?? new List<Page>();
-        public IReadOnlyList<Page> ModalStack => Modals.ToList();
 
         public Task PushAsync(Page page)
         {
@@ -323,26 +286,17 @@ namespace Xamarin.Forms
             Console.WriteLine("[push] " + page.GetType().Name);
             return Task.CompletedTask;
         }
-
-        public Task<Page> PopModalAsync()
-        {
-            var m = Modals;
-            if (m.Count == 0) throw new InvalidOperationException("PopModalAsync failed because modal stack is currently empty.");
-            var page = m[m.Count - 1];
-            m.RemoveAt(m.Count - 1);
-            return Task.FromResult(page);
-        }
     }
 
     public class NavigationPage : Page
     {
-        public static readonly BindableProperty HasNavigationBarProperty = BindableProperty.CreateAttached("HasNavigationBar", typeof(bool), typeof(NavigationPage), true);
-        public static readonly BindableProperty TitleViewProperty = BindableProperty.CreateAttached("TitleView", typeof(View), typeof(NavigationPage));
+        public static readonly BindableProperty HasNavigationBarProperty = BindableProperty.Create("HasNavigationBar", typeof(bool), typeof(NavigationPage), true);
+        public static readonly BindableProperty TitleViewProperty = BindableProperty.Create("TitleView", typeof(View), typeof(NavigationPage));
 
         internal readonly List<Page> Pages = new List<Page>();
         internal readonly INavigation Nav;
 
-        public NavigationPage() => Nav = new NavigationProxy(this);
+        NavigationPage() => Nav = new NavigationProxy(this);
 
         public NavigationPage(Page root) : this()
         {
@@ -383,7 +337,7 @@ namespace Xamarin.Forms
 
         public Application() => Current = this;
 
-        public static Application Current { get; set; }
+        public static Application Current { get; internal set; }
 
         public Page MainPage
         {
@@ -407,7 +361,7 @@ namespace Xamarin.Forms
         protected virtual void OnResume() { }
     }
 
-    public class ResourceDictionary : IEnumerable<KeyValuePair<string, object>>
+    public class ResourceDictionary
     {
         readonly Dictionary<string, object> own = new Dictionary<string, object>();
 
@@ -421,7 +375,7 @@ namespace Xamarin.Forms
 
         public void Add(string key, object value) => own.Add(key, value);
 
-        public bool ContainsKey(string key) => TryGetValue(key, out _);
+        internal bool ContainsKey(string key) => TryGetValue(key, out _);
 
         public bool TryGetValue(string key, out object value)
         {
@@ -434,10 +388,6 @@ namespace Xamarin.Forms
 
         public void SetAndLoadSource(Uri value, string resourcePath, System.Reflection.Assembly assembly, System.Xml.IXmlLineInfo lineInfo)
             => Xaml.XamlLoader.LoadSource(this, resourcePath, assembly);
-
-        public IEnumerator<KeyValuePair<string, object>> GetEnumerator() => own.GetEnumerator();
-
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public static class Device
@@ -453,7 +403,7 @@ namespace Xamarin.Forms
         public static void OpenUri(Uri uri) => Console.WriteLine("[open] " + uri);
     }
 
-    public enum TargetIdiom { Unsupported, Phone, Tablet, Desktop, TV, Watch }
+    public enum TargetIdiom { Phone }
 
     static class Dialogs
     {

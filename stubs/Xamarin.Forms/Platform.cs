@@ -6,17 +6,9 @@ namespace Xamarin.Forms
 {
     public static class Forms
     {
-        public static bool IsInitialized { get; private set; }
-
-        // From here to the end of LoadApplication the caller is Android's main thread: awaits resume after it.
-        public static void Init(Android.App.Activity activity, Android.OS.Bundle bundle)
-        {
-            IsInitialized = true;
-            MainThread.Enter();
-        }
+        public static void Init(Android.App.Activity activity, Android.OS.Bundle bundle) => MainThread.Enter();
     }
 
-    // Android's main thread: a continuation posted to it runs when the thread is free, one at a time.
     sealed class MainThread : SynchronizationContext
     {
         static readonly object Gate = new object();
@@ -69,7 +61,7 @@ namespace Xamarin.Forms.Platform.Android
 
 namespace Xamarin.Forms.PlatformConfiguration.AndroidSpecific
 {
-    public enum ToolbarPlacement { Default, Top, Bottom }
+    public enum ToolbarPlacement { Bottom }
 }
 
 namespace Xamarin.Forms.Internals
@@ -78,7 +70,6 @@ namespace Xamarin.Forms.Internals
     public sealed class PreserveAttribute : Attribute
     {
         public bool AllMembers;
-        public bool Conditional;
     }
 
     public interface IDynamicResourceHandler
@@ -88,25 +79,21 @@ namespace Xamarin.Forms.Internals
 
     public class DynamicResource
     {
-        public DynamicResource(string key) => Key = key;
-
-        public string Key { get; }
+        public DynamicResource(string key) { }
     }
 }
 
 namespace Xamarin.Forms.Xaml
 {
-    public enum XamlCompilationOptions { Skip = 1, Compile = 2 }
+    public enum XamlCompilationOptions { Compile = 2 }
 
     [AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Module | AttributeTargets.Class, Inherited = false)]
     public sealed class XamlCompilationAttribute : Attribute
     {
-        public XamlCompilationAttribute(XamlCompilationOptions xamlCompilationOptions) => XamlCompilationOptions = xamlCompilationOptions;
-
-        public XamlCompilationOptions XamlCompilationOptions { get; set; }
+        public XamlCompilationAttribute(XamlCompilationOptions xamlCompilationOptions) { }
     }
 
-    public class XamlParseException : Exception
+    class XamlParseException : Exception
     {
         public XamlParseException(string message) : base(message) { }
     }

@@ -9,15 +9,12 @@ namespace Xamarin.Forms
 {
     public struct Color
     {
-        public Color(double r, double g, double b, double a)
-        {
-            R = r; G = g; B = b; A = a;
-        }
+        readonly double r, g, b, a;
 
-        public double R { get; }
-        public double G { get; }
-        public double B { get; }
-        public double A { get; }
+        Color(double r, double g, double b, double a)
+        {
+            this.r = r; this.g = g; this.b = b; this.a = a;
+        }
 
         internal static readonly Color Default = new Color(-1, -1, -1, -1);
         public static readonly Color Transparent = new Color(1, 1, 1, 0);
@@ -49,35 +46,31 @@ namespace Xamarin.Forms
 
         public static bool operator ==(Color a, Color b) => a.Equals(b);
         public static bool operator !=(Color a, Color b) => !a.Equals(b);
-        public override bool Equals(object obj) => obj is Color c && c.R == R && c.G == G && c.B == B && c.A == A;
-        public override int GetHashCode() => HashCode.Combine(R, G, B, A);
-        public override string ToString() => FormattableString.Invariant($"[Color: A={A}, R={R}, G={G}, B={B}]");
+        public override bool Equals(object obj) => obj is Color c && c.r == r && c.g == g && c.b == b && c.a == a;
+        public override int GetHashCode() => HashCode.Combine(r, g, b, a);
+        public override string ToString() => FormattableString.Invariant($"[Color: A={a}, R={r}, G={g}, B={b}]");
     }
 
     public struct Thickness
     {
         public Thickness(double uniformSize) : this(uniformSize, uniformSize, uniformSize, uniformSize) { }
         public Thickness(double horizontalSize, double verticalSize) : this(horizontalSize, verticalSize, horizontalSize, verticalSize) { }
+        readonly double left, top, right, bottom;
+
         public Thickness(double left, double top, double right, double bottom)
         {
-            Left = left; Top = top; Right = right; Bottom = bottom;
+            this.left = left; this.top = top; this.right = right; this.bottom = bottom;
         }
-
-        public double Left { get; }
-        public double Top { get; }
-        public double Right { get; }
-        public double Bottom { get; }
     }
 
     public struct Point
     {
+        readonly double x, y;
+
         public Point(double x, double y)
         {
-            X = x; Y = y;
+            this.x = x; this.y = y;
         }
-
-        public double X { get; }
-        public double Y { get; }
     }
 
     public struct LayoutOptions
@@ -115,9 +108,9 @@ namespace Xamarin.Forms
         public static GridLength Star { get; } = new GridLength(1, 1);
     }
 
-    public enum Aspect { AspectFit, AspectFill, Fill }
-    public enum ReturnType { Default, Done, Go, Next, Search, Send }
-    public enum ScrollBarVisibility { Default, Always, Never }
+    public enum Aspect { AspectFill, Fill }
+    public enum ReturnType { Done }
+    public enum ScrollBarVisibility { Never }
     public enum SeparatorVisibility { Default, None }
     public enum ListViewSelectionMode { None, Single }
     public enum TextAlignment { Start, Center, End }
@@ -129,14 +122,14 @@ namespace Xamarin.Forms
         public static implicit operator ImageSource(string source) => source == null ? null : new FileImageSource { File = source };
     }
 
-    public sealed class StreamImageSource : ImageSource
+    sealed class StreamImageSource : ImageSource
     {
         internal Func<Stream> Stream;
     }
 
-    public sealed class FileImageSource : ImageSource
+    sealed class FileImageSource : ImageSource
     {
-        public string File { get; set; }
+        internal string File;
     }
 
     public sealed class UriImageSource : ImageSource
