@@ -59,7 +59,8 @@ namespace QuasaTia.Tests
             {
                 T v = default;
                 try { v = value(); } catch (Exception) when (DateTime.Now < end) { }
-                if (!Equals(v, default(T)) || DateTime.Now >= end) return v;
+                if (!Equals(v, default(T))) return v;
+                if (DateTime.Now >= end) throw new TimeoutException("Still not shown after " + ms + " ms.");
             }
         }
 
