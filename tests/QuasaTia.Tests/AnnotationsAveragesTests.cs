@@ -3,7 +3,6 @@ using System.Reflection;
 using System.Threading.Tasks;
 using QuasaTia.Pages;
 using QuasaTia.ViewModels;
-using QuasaTia.ViewModels.ProfileUsers;
 using QuasaTia.Views.TrackingAnotaciones;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -16,10 +15,27 @@ namespace QuasaTia.Tests
         static T Campo<T>(object page, string name) => (T)page.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
         static void Llamar(object page, string name) => page.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, System.EventArgs.Empty });
 
-        static AnotacionesPage AbrirAnotacion(string codigo, string nombre)
+        static ViewModels.MainViewModel Main => ViewModels.MainViewModel.GetInstance();
+
+        // From the home menu: Segui17, the student's row in the follow-up list.
+        static async Task<(Estudiantes_SeguimientoPage, ViewModels.SeguimientoEst.SeguimientoListadoEstudiantesViewModel)> Lista(TestApp t)
         {
-            new ListadoSeguimientoItemViewModel { OpcionDetalle = "Anot", CodigoEstudiante = codigo, NombreEstudiante = nombre }.SelectTipoSeguimientoCommand.Execute(null);
-            return (AnotacionesPage)PopupNavigation.Instance.PopupStack.Last();
+            await t.Top.Navigation.PopToRootAsync();
+            return await FollowUpTests.Open(t);
+        }
+
+        // Taps the student's row, then the profile's card of the given type.
+        static async Task Tarjeta(TestApp t, string codigo, string opcion)
+        {
+            var (page, vm) = await Lista(t);
+            await FollowUpTests.Profile(t, page, vm, codigo, t.Store.Tables["SeguimientoTipos"].Count);
+            Main.SeguimientoOpciones.cardItemsProfile.Single(c => c.OpcionDetalle == opcion).SelectTipoSeguimientoCommand.Execute(null);
+        }
+
+        static async Task<AnotacionesPage> AbrirAnotacion(TestApp t, string codigo)
+        {
+            await Tarjeta(t, codigo, "Anot");
+            return await TestApp.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() as AnotacionesPage);
         }
 
         static async Task Guardar(TestApp t, AnotacionesPage page, string titulo, string texto)
@@ -38,7 +54,7 @@ namespace QuasaTia.Tests
         {
             await using var t = await TestApp.Start();
             await t.LogIn();
-            var page = AbrirAnotacion("20220002", "CARLOS MÉNDEZ RUIZ");
+            var page = await AbrirAnotacion(t, "20220002");
             Assert.Equal("Nueva Anotación Carlos Méndez Ruiz", Campo<Label>(page, "lbl_anotacion").Text);
 
             var texto = "El estudiante se comprometió a asistir a todas las tutorías de química orgánica del trimestre.";
@@ -48,7 +64,7 @@ namespace QuasaTia.Tests
 
             Llamar(page, "Vertracking_Tapped");
             await TestApp.Until(() => t.Top is ProductDeliveryTrackingPage);
-            var vm = ViewModels.MainViewModel.GetInstance().TrackingAnotacionEstudiante;
+            var vm = Main.TrackingAnotacionEstudiante;
             var paso = await TestApp.Until(() => vm.TrackingAnotaciones.SingleOrDefault());
             Assert.Equal("Compromiso académico", paso.Encabezado);
             Assert.Equal(texto.Replace("las tutorías", "las\ntutorías"), paso.Anotacion);
@@ -63,14 +79,14 @@ namespace QuasaTia.Tests
             await using var t = await TestApp.Start();
             await t.LogIn();
             var filas = t.Store.Tables["Anotaciones"].Count;
-            var page = AbrirAnotacion("20210001", "ANA MARÍA RODRÍGUEZ PAZ");
+            var page = await AbrirAnotacion(t, "20210001");
             await Guardar(t, page, "", "Algo");
             Assert.Contains("Debes ingresar un título", t.Out.ToString());
             await Guardar(t, page, "Título", "");
             Assert.Contains("Debes ingresar una descripción", t.Out.ToString());
             Assert.Equal(filas, t.Store.Tables["Anotaciones"].Count);
 
-            page = AbrirAnotacion("99999999", "NADIE");
+            t.Store.Tables["Students"].RemoveAll(r => r["CodigoEstudiante"].ToString() == "20210001");
             await Guardar(t, page, "Título", "Texto");
             Assert.Contains("Error al guardar el registro.", t.Out.ToString());
             Assert.Equal("Título", Campo<Entry>(page, "TituloEntry").Text);
@@ -81,28 +97,34 @@ namespace QuasaTia.Tests
         {
             await using var t = await TestApp.Start();
             await t.LogIn();
-            new ListadoSeguimientoItemViewModel { OpcionDetalle = "Tracking", CodigoEstudiante = "20210001", NombreEstudiante = "Ana María" }.SelectTipoSeguimientoCommand.Execute(null);
+            await Tarjeta(t, "20210001", "Tracking");
             await TestApp.Until(() => t.Top is ProductDeliveryTrackingPage);
-            var vm = ViewModels.MainViewModel.GetInstance().TrackingAnotacionEstudiante;
-            await TestApp.Until(() => vm.TrackingAnotaciones.Count == 2);
-            Assert.Equal(new[] { "Rendimiento en Estadística", "Ausencias" }, vm.TrackingAnotaciones.Select(a => a.Encabezado));
+            var vm = Main.TrackingAnotacionEstudiante;
+            var filas = t.Store.Tables["Anotaciones"].Where(r => r["CodigoEstudiante"].ToString() == "20210001").Select(r => r["Encabezado"].ToString()).ToList();
+            await TestApp.Until(() => vm.TrackingAnotaciones.Count == filas.Count);
+            Assert.Equal(filas, vm.TrackingAnotaciones.Select(a => a.Encabezado));
             Assert.Equal(new[] { "Cerrada", "En proceso" }, vm.TrackingAnotaciones.Select(a => a.Status));
             Assert.Equal(Syncfusion.XForms.ProgressBar.StepStatus.InProgress, vm.TrackingAnotaciones[1].StepStatus);
             Assert.Equal("Revisar en noviembre", vm.DatosExtra);
             Assert.Equal("Código Estudiante: 20210001", vm.CodigoEst);
 
-            vm = new ViewModels.TrackingAnotaciones.TrackingAnotacionesViewModel("20230003", "Lucía");
-            await TestApp.Until(() => vm.TrackingAnotaciones.Count == 1);
-            Assert.Equal("Bienvenida", vm.TrackingAnotaciones[0].Encabezado);
-            vm = new ViewModels.TrackingAnotaciones.TrackingAnotacionesViewModel("20220002", "Carlos");
+            await Tarjeta(t, "20220002", "Tracking");
+            await TestApp.Until(() => t.Top is ProductDeliveryTrackingPage);
+            vm = Main.TrackingAnotacionEstudiante;
             Assert.True(await TestApp.Until(() => vm.IsVisible));
             Assert.Null(vm.DatosExtra);
+            Assert.Empty(vm.TrackingAnotaciones);
         }
 
-        static async Task<T> Submenu<T>(TestApp t, string codigo, string estudiante) where T : Page
+        // The row's sub-menu in the follow-up list, then its option; `antes` runs just before the tap.
+        static async Task<T> Submenu<T>(TestApp t, string codigo, string estudiante, System.Action antes = null) where T : Page
         {
-            new SubMenuSeguimientoEstudiantesItemViewModel { Codigo = codigo, CodigoEstudiante = estudiante, FullName = estudiante }.SelectOpcionCommand.Execute(null);
-            return (T)await TestApp.Until(() => t.Top as T);
+            var (page, vm) = await Lista(t);
+            FollowUpTests.Call(page, "Onmenu_Clicked", new MenuItem { CommandParameter = FollowUpTests.Row(vm, estudiante) }, System.EventArgs.Empty);
+            var opcion = await TestApp.Until(() => t.Top is SubMenuSeguimientoEstudiantes ? Main.SubMenuSeguimiento.MenuOpc.FirstOrDefault(o => o.Codigo == codigo) : null);
+            antes?.Invoke();
+            opcion.SelectOpcionCommand.Execute(null);
+            return await TestApp.Until(() => t.Top as T);
         }
 
         [Fact]
@@ -113,13 +135,13 @@ namespace QuasaTia.Tests
             foreach (var (codigo, global, ultimo, periodos, ranking) in new[] { ("20210001", "82.62 %", "88 %", "3", "2"), ("20220002", "77.57 %", "81 %", "2", "4") })
             {
                 await Submenu<HistorialSeguimientoPage>(t, "HistAca17", codigo);
-                var vm = ViewModels.MainViewModel.GetInstance().HISTORIALStudent;
+                var vm = Main.HISTORIALStudent;
                 await TestApp.Until(() => vm.RANKING == ranking);
                 Assert.Equal((global, ultimo, periodos), (vm.PeriodoGlobal, vm.PeriodoUltTrimetre, vm.CantidadPeriodos));
                 Assert.False(vm.IsvisibleProm);
             }
             await Submenu<HistorialSeguimientoPage>(t, "HistAca17", "20250005");
-            var sin = ViewModels.MainViewModel.GetInstance().HISTORIALStudent;
+            var sin = Main.HISTORIALStudent;
             Assert.True(await TestApp.Until(() => sin.IsvisibleProm));
             Assert.Empty(sin.HISTORIAL);
         }
@@ -130,13 +152,13 @@ namespace QuasaTia.Tests
             await using var t = await TestApp.Start();
             await t.LogIn();
             await Submenu<CalculoPromedioPage>(t, "CalProm17", "20220002");
-            var vm = ViewModels.MainViewModel.GetInstance().CalculoPromClases;
+            var vm = Main.CalculoPromClases;
             await TestApp.Until(() => vm.IsVisible);
             Assert.Equal(82.43m, vm.PromNesesario);
             Assert.Equal("Promedio Trimestre: 73.43", vm.PromTrimestreText);
 
             await Submenu<CalculoPromedioPage>(t, "CalProm17", "20210001");
-            vm = ViewModels.MainViewModel.GetInstance().CalculoPromClases;
+            vm = Main.CalculoPromClases;
             await TestApp.Until(() => vm.IsVisible);
             Assert.Equal(74m, vm.PromNesesario);
             Assert.Equal(new[] { ("AGR401", 84m, 48m), ("AGR402", 71m, 30.43m) }, vm.ClasesProm.Select(c => (c.CodigoActividadAcademica, c.Nota.Value, c.Total.Value)));
@@ -162,8 +184,8 @@ namespace QuasaTia.Tests
         {
             await using var t = await TestApp.Start();
             await t.LogIn();
-            await Submenu<CalculoPromedioPage>(t, "CalProm17", "99999999");
-            var vm = ViewModels.MainViewModel.GetInstance().CalculoPromClases;
+            await Submenu<CalculoPromedioPage>(t, "CalProm17", "20250005", () => t.Store.Tables["Students"].RemoveAll(r => r["CodigoEstudiante"].ToString() == "20250005"));
+            var vm = Main.CalculoPromClases;
             await TestApp.Until(() => t.Out.ToString().Contains("Estudiante no encontrado"));
             Assert.False(vm.IsVisible);
         }

@@ -137,14 +137,16 @@ namespace QuasaTia.Tests
                 Assert.True(await TestApp.Until(() => lista.ListadoEstudiantes.Count == 4));
                 Assert.Equal("fotosestudiantes/20220002.jpg", lista.ListadoEstudiantes.Single(s => s.CodigoEstudiante == "20220002").ImageUrl);
 
-                Main.CamaraPM = new CamaraPMViewModel("99999999", "", "Estudiante retirado del registro academico");
-                await App.Navigator.PushAsync(new CamaraProcesoMatricula());
-                Assert.Equal("Estudiante retirado del r", Main.CamaraPM.nombre);
-                Main.CamaraPM.TakePictureCommand.Execute(null);
-                Assert.True(await TestApp.Until(() => Main.CamaraPM.IsVisibleFoto));
-                Main.CamaraPM.EnviarSolicitudCommand.Execute(null);
+                lista.ListadoEstudiantes.Single(s => s.CodigoEstudiante == "20250005").SelectStudenttakePicture.Execute(null);
+                Assert.NotNull(await TestApp.Until(() => t.Top as CamaraProcesoMatricula));
+                cam = Main.CamaraPM;
+                cam.TakePictureCommand.Execute(null);
+                Assert.True(await TestApp.Until(() => cam.IsVisibleFoto));
+                t.Store.Tables["Students"].RemoveAll(r => r["CodigoEstudiante"].ToString() == "20250005");
+                cam.EnviarSolicitudCommand.Execute(null);
                 Assert.True(await TestApp.Until(() => t.Out.ToString().Contains("Error al guardar la imagen intente nuevamente.")));
                 Assert.True(await TestApp.Until(() => t.Top is TomaFotografiaPage));
+                Assert.DoesNotContain(t.Store.Tables["Fotografias"], r => r["CodigoEstudiante"].ToString() == "20250005");
             }
             finally
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using QuasaTia.Pages;
 using QuasaTia.ViewModels;
@@ -17,7 +18,7 @@ namespace QuasaTia.Tests
         static MainViewModel Main => MainViewModel.GetInstance();
 
         // Opens the home option Segui17 and waits for the assigned students.
-        static async Task<(Estudiantes_SeguimientoPage, SeguimientoListadoEstudiantesViewModel)> Open(TestApp t)
+        internal static async Task<(Estudiantes_SeguimientoPage, SeguimientoListadoEstudiantesViewModel)> Open(TestApp t)
         {
             var home = (MenuOpcionesViewModel)t.Top.BindingContext;
             (await TestApp.Until(() => home.MenuOpc.FirstOrDefault(m => m.Codigo == "Segui17"))).SelectOpcionCommand.Execute(null);
@@ -27,10 +28,10 @@ namespace QuasaTia.Tests
             return (page, vm);
         }
 
-        static SeguimientoListadoItemViewModel Row(SeguimientoListadoEstudiantesViewModel vm, string code) =>
+        internal static SeguimientoListadoItemViewModel Row(SeguimientoListadoEstudiantesViewModel vm, string code) =>
             vm.MyItems.SelectMany(g => g).Cast<SeguimientoListadoItemViewModel>().Single(s => s.CodigoEstudiante == code);
 
-        static void Call(object page, string handler, object sender, EventArgs e) =>
+        internal static void Call(object page, string handler, object sender, EventArgs e) =>
             page.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, new[] { sender, e });
 
         static async Task Search(TestApp t, SeguimientoListadoEstudiantesViewModel vm, string filter, int found)
@@ -41,12 +42,29 @@ namespace QuasaTia.Tests
             await TestApp.Until(() => vm.MyItems.Sum(g => g.Count) == found && (found > 0 || t.Out.ToString().Substring(before).Contains("no encontrado")));
         }
 
-        static async Task<HealthProfilePage> Profile(TestApp t, Estudiantes_SeguimientoPage page, SeguimientoListadoEstudiantesViewModel vm, string code, int cards)
+        internal static async Task<HealthProfilePage> Profile(TestApp t, Estudiantes_SeguimientoPage page, SeguimientoListadoEstudiantesViewModel vm, string code, int cards)
         {
             Call(page, "ListView_ItemTapped", null, new ItemTappedEventArgs(null, Row(vm, code)));
-            var profile = await TestApp.Until(() => t.Top as HealthProfilePage);
+            var profile = Assert.IsType<HealthProfilePage>(await TestApp.Until(() => t.Top as HealthProfilePage));
             await TestApp.Until(() => Main.SeguimientoOpciones.cardItemsProfile.Count == cards);
             return profile;
+        }
+
+        // Runs the tap with the app's awaits held until `then` has run, so the load can't end before it.
+        static DetalleTipoSeguimientoViewModel Held(Action tap, Action then)
+        {
+            var gate = new TaskCompletionSource();
+            var prev = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new Gate(gate.Task));
+            try { tap(); } finally { SynchronizationContext.SetSynchronizationContext(prev); }
+            then();
+            gate.SetResult();
+            return Main.DetalleTipoSeguimiento;
+        }
+
+        sealed class Gate(Task open) : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => open.ContinueWith(_ => d(state));
         }
 
         [Fact]
@@ -81,7 +99,9 @@ namespace QuasaTia.Tests
 
             foreach (var code in new[] { "20220002", "20250005" })
             {
-                await Profile(t, page, vm, code, tipos.Count);
+                var perfil = await Profile(t, page, vm, code, tipos.Count);
+                var tarjetas = (ListView)((Syncfusion.XForms.Border.SfBorder)((Grid)((StackLayout)perfil.Content).Children[0]).Children[1]).Content;
+                Assert.NotNull(tarjetas.ItemTemplate);
                 var p = Main.SeguimientoOpciones;
                 var st = t.Store.Student(code);
                 Assert.Equal((st.S("Estudiante"), st.S("CorreoPersonal"), st.S("Ranking"), (int?)st.D("Edad")), (p.ProfileName, p.State, p.RankingEst, p.EdadEst));
@@ -90,8 +110,10 @@ namespace QuasaTia.Tests
                 await t.Top.Navigation.PopAsync();
             }
 
+            t.Store.Tables["SeguimientoTipos"].Add(System.Text.Json.Nodes.JsonNode.Parse("{\"NombreItem\": \"Deportes\", \"OpcionDetalle\": \"DEP\"}").AsObject());
             Main.SeguimientoOpciones.RefreshCommandREqui.Execute(null);
-            await TestApp.Until(() => Main.SeguimientoOpciones.cardItemsProfile.Count == tipos.Count);
+            await TestApp.Until(() => Main.SeguimientoOpciones.cardItemsProfile.Count == tipos.Count + 1);
+            Assert.Equal("Deportes", Main.SeguimientoOpciones.cardItemsProfile.Last().NombreItem);
             Assert.False(Main.SeguimientoOpciones.IsRefreshing);
 
             var popups = PopupNavigation.Instance.PopupStack.Count;
@@ -111,11 +133,11 @@ namespace QuasaTia.Tests
             foreach (var (code, tipo) in new[] { ("20210001", "CONS"), ("20230003", "CONS"), ("20230003", "SAL") })
             {
                 await Profile(t, page, vm, code, tipos);
-                Main.SeguimientoOpciones.cardItemsProfile.Single(c => c.OpcionDetalle == tipo).SelectTipoSeguimientoCommand.Execute(null);
+                var d = Held(() => Main.SeguimientoOpciones.cardItemsProfile.Single(c => c.OpcionDetalle == tipo).SelectTipoSeguimientoCommand.Execute(null),
+                    () => Main.DetalleTipoSeguimiento.DetalleTipoSeguimiento.Add(null)); // the load clears it: gone when the load has ended
                 var popup = await TestApp.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() as PopPupDetalleSeguimientoEstudiante);
-                var d = Main.DetalleTipoSeguimiento;
                 var rows = t.Store.Tables["SeguimientoDetalle"].Where(r => r.S("CodigoEstudiante") == code && r.S("OpcionDetalle") == tipo).Select(r => r.S("NombreItem")).ToList();
-                await TestApp.Until(() => d.DetalleTipoSeguimiento.Count == rows.Count && rows.Count > 0, rows.Count > 0 ? 10000 : 500);
+                await TestApp.Until(() => !d.DetalleTipoSeguimiento.Contains(null) && d.DetalleTipoSeguimiento.Count == rows.Count);
                 Assert.Equal(rows, d.DetalleTipoSeguimiento.Select(r => r.NombreItem));
                 Assert.Equal(t.Store.Tables["SeguimientoTipos"].Single(r => r.S("OpcionDetalle") == tipo).S("NombreItem"), d.nombreItem);
                 Call(popup, "btn_cerrar_Clicked", null, EventArgs.Empty);

@@ -52,6 +52,7 @@ namespace QuasaTia.Tests
             var sugerencia = t.Store.Tables["GestionErrores"][1];
             Assert.Equal(("1", "Agregar modo oscuro", ""), (sugerencia.S("cod_Ges_Rec"), sugerencia.S("descripcion"), sugerencia.S("ImageArray") ?? ""));
             await TestApp.Until(() => t.Out.ToString().Contains("Recomendación fue enviada a soporte."));
+            await TestApp.Until(() => t.Top is not AyudaPage);
 
             ayuda.ManualusuarioCommand.Execute(null);
             Assert.True(await TestApp.Until(() => t.Out.ToString().Contains("[open] https://mobile.university.example/manuales/Clinica.html")));

@@ -43,7 +43,7 @@ namespace QuasaTia.Tests
         }
 
         [Fact]
-        public async Task Job2_IngresoMensajesYMenuInicial()
+        public async Task Job2_IngresoYMensajes()
         {
             await using var t = await TestApp.Start();
             var login = Main.Login;
@@ -61,9 +61,7 @@ namespace QuasaTia.Tests
 
             await t.LogIn();
             Assert.Same(App.Master, t.MainPage);
-            var home = await Home(t, 6);
-            Assert.Equal(new[] { "Est1", "Mat1", "Seg01", "FotStu1", "Segui17", "Sal1" }, home.MenuOpc.Select(o => o.Codigo));
-            Assert.Equal(("Salir", "Cerrar sesión", "salir.png"), (home.MenuOpc[5].DisplayName, home.MenuOpc[5].SplitInfo, home.MenuOpc[5].Logo));
+            Assert.Equal("jperez", Main.CurrentUser.UserName);
         }
 
         [Fact]
@@ -89,6 +87,7 @@ namespace QuasaTia.Tests
             await t.LogIn("mlopez@universidad.example", "Clave456");
             var home = await Home(t, 3);
             Assert.Equal(new[] { "Est1", "Segui17", "Sal1" }, home.MenuOpc.Select(o => o.Codigo));
+            Assert.Equal(("Salir", "Cerrar sesión", "salir.png"), (home.MenuOpc[2].DisplayName, home.MenuOpc[2].SplitInfo, home.MenuOpc[2].Logo));
             home.MenuOpc[0].SelectOpcionCommand.Execute(null);
             Assert.NotNull(await TestApp.Until(() => t.Top as SelectStudentPage));
             Assert.NotNull(Main.SelectStudent);

@@ -11,12 +11,15 @@ namespace QuasaTia.Tests
     {
         static MainViewModel Main => MainViewModel.GetInstance();
 
-        // Picks the student as the search list does, then taps the option of the student's menu.
+        // From the home menu: Est1, search the code, tap the student, then the option of the student's menu.
         static async Task<T> Abrir<T>(TestApp t, string code, string opcion, System.Func<T> vm) where T : class
         {
-            var st = t.Store.Tables["Students"].First(s => s["CodigoEstudiante"].ToString() == code);
-            new StudentItemViewModel { CodigoEstudiante = code, Nombres = st["Nombres"].ToString(), Apellidos = st["Apellidos"].ToString() }.SelectStudentCommand.Execute(null);
-            var item = await TestApp.Until(() => Main.DatosStudent.MenuOpc.FirstOrDefault(m => m.Codigo == opcion));
+            await t.Top.Navigation.PopToRootAsync();
+            var lista = await StudentsTests.Buscar(t);
+            lista.Filter = code;
+            lista.SearchStudentCommand.Execute(null);
+            (await TestApp.Until(() => lista.Students.Count == 1 ? lista.Students.FirstOrDefault(s => s.CodigoEstudiante == code) : null)).SelectStudentCommand.Execute(null);
+            var item = await TestApp.Until(() => t.Top is MenuDatosEstudiantes ? Main.DatosStudent.MenuOpc.FirstOrDefault(m => m.Codigo == opcion) : null);
             item.SelectOpcionStudentCommand.Execute(null);
             return vm();
         }
@@ -81,9 +84,9 @@ namespace QuasaTia.Tests
 
             var sinNotas = await Abrir(t, "20230003", "Clas1", () => Main.ClasesStudent);
             (await TestApp.Until(() => sinNotas.MODULOS.FirstOrDefault())).SelectModuloCommand.Execute(null);
-            await TestApp.Until(() => t.Out.ToString().Contains("El módulo no tiene calificaciones registradas."));
+            await TestApp.Until(() => t.Out.ToString().Contains("[alert] Notificación | El módulo no tiene calificaciones registradas."));
             Assert.Empty(Main.ModulosAH.DETALLECALIFICAION_TRA_RUT);
-            Assert.False(Main.ModulosAH.IsVisibleResumen);
+            Assert.False(Main.ModulosAH.IsVisibleResumen || Main.ModulosAH.IsIndicator || Main.ModulosAH.IsvisibleConex);
         }
 
         [Fact]

@@ -14,7 +14,7 @@ namespace QuasaTia.Tests
     {
         static MainViewModel Main => MainViewModel.GetInstance();
 
-        static async Task<SelectStudentViewModel> Buscar(TestApp t)
+        internal static async Task<SelectStudentViewModel> Buscar(TestApp t)
         {
             var home = (MenuOpcionesViewModel)t.Top.BindingContext;
             (await TestApp.Until(() => home.MenuOpc.FirstOrDefault(o => o.Codigo == "Est1"))).SelectOpcionCommand.Execute(null);
@@ -95,6 +95,8 @@ namespace QuasaTia.Tests
             typeof(MenuDatosEstudiantes).GetMethod("TapGestureRecognizer_Tapped", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, EventArgs.Empty });
             Assert.Contains("[open] mailto:ana.rodriguez@correo.example", t.Out.ToString());
             await Opcion(t, d, "Matr1", typeof(InfoStudentPage));
+            await t.Top.Navigation.PopAsync();
+            await Opcion(t, d, "Falt1", typeof(FaltaStudentPage));
         }
 
         [Fact]
@@ -148,6 +150,15 @@ namespace QuasaTia.Tests
             Assert.False(f.IsvisibleHistorico || f.IsvisiblePendiente);
 
             await t.Top.Navigation.PopAsync();
+            await Opcion(t, await Menu(t, vm, "Lucía"), "Falt1", typeof(FaltaStudentPage));
+            f = Main.SelectStudentFalta;
+            await TestApp.Until(() => f.FaltaPendienteAprobar != null);
+            Assert.Equal(("1", "1", "1", "1"), (f.FALTATOTALES, f.FALTANOACTUAL, f.FALTAPERIODOACTUAL, f.FaltaPendienteAprobar));
+            Assert.Equal(new[] { (2026, 1) }, f.FALTARESUMEN.Select(r => ((int)r.Ano, (int)r.TotalAno)));
+            Assert.Equal("Llegada tarde", f.FALTA.Single().Descripcion);
+            Assert.Equal("Falta injustificada", f.FALTAPROVAR.Single().DescripcionTipoAccion);
+
+            await t.Top.Navigation.PopAsync();
             await Opcion(t, await Menu(t, vm, "Diego"), "Falt1", typeof(FaltaStudentPage));
             f = Main.SelectStudentFalta;
             await TestApp.Until(() => f.FaltaPendienteAprobar != null);
@@ -170,6 +181,14 @@ namespace QuasaTia.Tests
             Assert.Equal(new[] { "2026 2", "2026 1", "2025 3" }, h.HISTORIAL.Select(x => x.AnoF + " " + x.PeriodoF));
             Assert.Equal("Genética", h.HISTORIAListado[0].DescripcionActividad);
             Assert.False(h.IsvisibleProm || h.IsvisibleClase);
+
+            await t.Top.Navigation.PopAsync();
+            await Opcion(t, await Menu(t, vm, "Carlos"), "Hist1", typeof(HistorialStudentPage));
+            h = Main.HISTORIALStudent;
+            await TestApp.Until(() => h.HISTORIAListado.Count == 2);
+            Assert.Equal(("77.57 %", "81 %", "4", "2"), (h.PeriodoGlobal, h.PeriodoUltTrimetre, h.RANKING, h.CantidadPeriodos));
+            Assert.Equal(new[] { "2026 2", "2026 1" }, h.HISTORIAL.Select(x => x.AnoF + " " + x.PeriodoF));
+            Assert.Equal(new[] { "Química Orgánica", "Botánica" }, h.HISTORIAListado.Select(x => x.DescripcionActividad));
 
             await t.Top.Navigation.PopAsync();
             await Opcion(t, await Menu(t, vm, "Diego"), "Hist1", typeof(HistorialStudentPage));
