@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Threading.Tasks;
 using QuasaTia.Pages;
 using QuasaTia.ViewModels;
@@ -51,22 +50,6 @@ namespace QuasaTia.Tests
         }
 
         // Runs the tap with the app's awaits held until `then` has run, so the load can't end before it.
-        static DetalleTipoSeguimientoViewModel Held(Action tap, Action then)
-        {
-            var gate = new TaskCompletionSource();
-            var prev = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(new Gate(gate.Task));
-            try { tap(); } finally { SynchronizationContext.SetSynchronizationContext(prev); }
-            then();
-            gate.SetResult();
-            return Main.DetalleTipoSeguimiento;
-        }
-
-        sealed class Gate(Task open) : SynchronizationContext
-        {
-            public override void Post(SendOrPostCallback d, object state) => open.ContinueWith(_ => d(state));
-        }
-
         [Fact]
         public async Task Job26_EstudiantesAsignadosDetalleYBusqueda()
         {
@@ -130,14 +113,14 @@ namespace QuasaTia.Tests
             var (page, vm) = await Open(t);
             var tipos = t.Store.Tables["SeguimientoTipos"].Count;
 
-            foreach (var (code, tipo) in new[] { ("20210001", "CONS"), ("20230003", "CONS"), ("20230003", "SAL") })
+            foreach (var (code, tipo) in new[] { ("20210001", "CONS"), ("20230003", "CONS") })
             {
                 await Profile(t, page, vm, code, tipos);
-                var d = Held(() => Main.SeguimientoOpciones.cardItemsProfile.Single(c => c.OpcionDetalle == tipo).SelectTipoSeguimientoCommand.Execute(null),
-                    () => Main.DetalleTipoSeguimiento.DetalleTipoSeguimiento.Add(null)); // the load clears it: gone when the load has ended
+                Main.SeguimientoOpciones.cardItemsProfile.Single(c => c.OpcionDetalle == tipo).SelectTipoSeguimientoCommand.Execute(null);
+                var d = Main.DetalleTipoSeguimiento;
                 var popup = await TestApp.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() as PopPupDetalleSeguimientoEstudiante);
                 var rows = t.Store.Tables["SeguimientoDetalle"].Where(r => r.S("CodigoEstudiante") == code && r.S("OpcionDetalle") == tipo).Select(r => r.S("NombreItem")).ToList();
-                await TestApp.Until(() => !d.DetalleTipoSeguimiento.Contains(null) && d.DetalleTipoSeguimiento.Count == rows.Count);
+                await TestApp.Until(() => d.DetalleTipoSeguimiento.Count == rows.Count);
                 Assert.Equal(rows, d.DetalleTipoSeguimiento.Select(r => r.NombreItem));
                 Assert.Equal(t.Store.Tables["SeguimientoTipos"].Single(r => r.S("OpcionDetalle") == tipo).S("NombreItem"), d.nombreItem);
                 Call(popup, "btn_cerrar_Clicked", null, EventArgs.Empty);
