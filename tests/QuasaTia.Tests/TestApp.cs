@@ -10,7 +10,7 @@ using Xamarin.Forms;
 
 namespace QuasaTia.Tests
 {
-    // Starts the backend stand-in on a free loopback port with the tests' data file, then the app as the host
+    // Starts the backend stand-in on a free loopback port with its sample data, then the app as the host
     // does (MainActivity with a fresh SQLite file); alerts read their answers from `answers`, one a line.
     public sealed class TestApp : IAsyncDisposable
     {
