@@ -47,8 +47,15 @@ namespace QuasaTia.Tests
             Assert.Equal("Total: 4", Field<Label>(page, "txt_total").Text);
             Assert.Equal("Pendientes=3;Completados=1", Resumen(Assert.IsType<DonutChart>(chart.Chart)));
 
+            for (int i = 0; i < 9; i++)
+            {
+                var st = t.Store.T("Students")[0].DeepClone().AsObject();
+                st["CodigoEstudiante"] = "2026000" + i;
+                t.Store.T("Students").Add(st);
+                t.Store.T("RequisitosEstudiante").Add(new System.Text.Json.Nodes.JsonObject { ["CodigoEstudiante"] = "2026000" + i, ["Codigo"] = "2", ["Estado"] = "S" });
+            }
             Call(page, "ToolbarItem_Clicked", page, EventArgs.Empty);
-            Assert.IsType<BarChart>(await TestApp.Until(() => chart.Chart as BarChart));
+            Assert.Equal("Examen médico=10;Pago de matrícula=2;Fotografía=1", Resumen(await TestApp.Until(() => chart.Chart as BarChart)));
             Assert.Equal("Total Completados", Field<Label>(page, "Requisito").Text);
         }
 

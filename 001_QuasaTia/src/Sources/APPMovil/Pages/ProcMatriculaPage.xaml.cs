@@ -54,7 +54,7 @@ namespace QuasaTia.Pages
         {
             entries.Clear();
 
-            foreach (var item in result.OrderByDescending(o => o.Completadas))
+            foreach (var item in result.OrderByDescending(o => int.Parse(o.Completadas)))
             {
                 entries.Add(new Entry(int.Parse(item.Completadas))
                 {
