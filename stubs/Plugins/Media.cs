@@ -29,12 +29,13 @@ namespace Plugin.Media.Abstractions
     public class MediaFile : IDisposable
     {
         readonly string path;
+        bool disposed;
 
         internal MediaFile(string path) => this.path = path;
 
-        public Stream GetStream() => File.OpenRead(path);
+        public Stream GetStream() => disposed ? throw new ObjectDisposedException(nameof(MediaFile)) : File.OpenRead(path);
 
-        public void Dispose() { }
+        public void Dispose() => disposed = true;
     }
 
     public interface IMedia

@@ -76,7 +76,7 @@ static class EstudiantesRoutes
             var ev = DelModulo(s, "EvaluacionesOE", q).ToList();
             var modulo = DelModulo(s, "Matricula", q, "CodigoActividadAcademica").FirstOrDefault();
             if (modulo == null || tr.Count + ev.Count == 0) return new object[0];
-            decimal Prom(System.Collections.Generic.List<JsonObject> l, string k, decimal peso) => l.Count == 0 ? 0 : Math.Round(l.Average(r => r.D(k)) * peso, 2);
+            decimal? Prom(System.Collections.Generic.List<JsonObject> l, string k, decimal peso) => l.Count == 0 ? null : Math.Round(l.Average(r => r.D(k)) * peso, 2);
             return new[] { new { CodigoModulo = q.P("CodigoModulo"), CodigoEstudiante = q.P("CodigoEstudiante"), Nombre = modulo.S("Asignatura"),
                 PromedioEV = Prom(ev, "Nota", 0.3m), CantidadEV = ev.Count, PromedioTR = Prom(tr, "CalificacionXDia", 0.7m), CantidadDiasTR = tr.Count } };
         });

@@ -57,6 +57,12 @@ namespace QuasaTia.Tests
             Call(page, "ToolbarItem_Clicked", page, EventArgs.Empty);
             Assert.Equal("Examen médico=10;Pago de matrícula=2;Fotografía=1", Resumen(await TestApp.Until(() => chart.Chart as BarChart)));
             Assert.Equal("Total Completados", Field<Label>(page, "Requisito").Text);
+
+            var barras = chart.Chart;
+            t.RefuseCalls();
+            Call(page, "ToolbarItem_Clicked", page, EventArgs.Empty);
+            await Task.Delay(1000);
+            Assert.Same(barras, chart.Chart);
         }
 
         [Fact]

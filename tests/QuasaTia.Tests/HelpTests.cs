@@ -37,6 +37,11 @@ namespace QuasaTia.Tests
             ayuda.TakePictureCommand2.Execute(null);
             await TestApp.Until(() => ayuda.IsVisibleFoto);
             ayuda.TxtErorores = "La lista no carga";
+            var permitir = t.RefuseCalls();
+            ayuda.GuardarErrorRecomendacionCommand.Execute(null);
+            Assert.True(await TestApp.Until(() => t.Out.ToString().Contains("Error al guardar el registro.") && !ayuda.IsRunning));
+            Assert.IsType<AyudaPage>(t.Top);
+            permitir();
             ayuda.GuardarErrorRecomendacionCommand.Execute(null);
             await TestApp.Until(() => t.Top is not AyudaPage);
             var error = t.Store.Tables["GestionErrores"].Single();

@@ -61,6 +61,7 @@ namespace QuasaTia.Tests
 
             await t.LogIn();
             Assert.Same(App.Master, t.MainPage);
+            Assert.Null(Data.DataSQLite.Instancia.GetAllUser().Single().Password);
             Assert.Equal("jperez", Main.CurrentUser.UserName);
         }
 

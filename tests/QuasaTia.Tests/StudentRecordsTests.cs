@@ -82,6 +82,13 @@ namespace QuasaTia.Tests
             Assert.Equal(new[] { " 85.00", " 85.00" }, m2.DETALLECALIFICAION_TRA_RUT.Select(r => r.CalificacionxDiaAH));
             Assert.Equal(" 86.80", m2.NotaTotal);
 
+            t.Store.Tables["EvaluacionesOE"].RemoveAll(r => r["CodigoEstudiante"].ToString() == "20220002");
+            otro = await Abrir(t, "20220002", "Clas1", () => Main.ClasesStudent);
+            (await TestApp.Until(() => otro.MODULOS.FirstOrDefault())).SelectModuloCommand.Execute(null);
+            var m3 = Main.ModulosAH;
+            await TestApp.Until(() => m3.NotaTotal);
+            Assert.Equal((" 59.50", ""), (m3.NotaTotal, m3.TotalEvaOralEsc));
+
             var sinNotas = await Abrir(t, "20230003", "Clas1", () => Main.ClasesStudent);
             (await TestApp.Until(() => sinNotas.MODULOS.FirstOrDefault())).SelectModuloCommand.Execute(null);
             await TestApp.Until(() => t.Out.ToString().Contains("[alert] Notificación | El módulo no tiene calificaciones registradas."));

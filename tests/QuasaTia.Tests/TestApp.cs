@@ -50,6 +50,14 @@ namespace QuasaTia.Tests
             await Until(() => MainPage is Pages.MasterPage && App.Navigator != null);
         }
 
+        // The backend refuses every call (it forgets its tokens) until the returned action runs.
+        public Action RefuseCalls()
+        {
+            var tokens = Store.Tokens.ToList();
+            Store.Tokens.Clear();
+            return () => Store.Tokens.UnionWith(tokens);
+        }
+
         public Page MainPage => Application.Current.MainPage;
         public Page Top => App.Navigator?.Navigation.NavigationStack.LastOrDefault();
 

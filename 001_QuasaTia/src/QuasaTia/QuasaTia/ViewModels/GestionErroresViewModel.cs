@@ -274,7 +274,6 @@ namespace QuasaTia.ViewModels
                 if (file != null)
                 {
                     imageArray = FilesHelper.ReadFully(file.GetStream());
-                    file.Dispose();
                 }
                 else
                 {
@@ -311,6 +310,7 @@ namespace QuasaTia.ViewModels
                     this.IsRunning = false;
                     return;
                 }
+                file.Dispose();
                 await this.dialogService.ShowMessage("Notificación", $"Solicitud de problema fue enviado a Soporte.");
 
             }

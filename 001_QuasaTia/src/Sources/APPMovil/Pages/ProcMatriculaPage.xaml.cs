@@ -45,6 +45,10 @@ namespace QuasaTia.Pages
 
             var controller = string.Format("/ProcMatricula/GetSP_RequisitosProcesoMatriculaMobile");
             var response = await apiService.Get<NewProcesoMatriculaMobile>(parameter.URLBase, "/api", controller, user.TokenType, user.AccessToken);
+            if (!response.IsSuccess)
+            {
+                return;
+            }
 
             this.Requisito.Text = "Total Completados";
             this.ReloadProcMatricula((List<NewProcesoMatriculaMobile>)response.Result);

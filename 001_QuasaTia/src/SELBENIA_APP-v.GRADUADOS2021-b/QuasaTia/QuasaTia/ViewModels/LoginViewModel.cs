@@ -188,7 +188,7 @@ namespace QuasaTia.ViewModels
 
             string roles = user.Cod_Rol.ToString();
             user.IsRemembered = IsRemembered;
-            user.Password = Password;
+            user.Password = null;
             user.AccessToken = token.AccessToken;
             user.TokenType = token.TokenType;
             user.TokenExpires = token.Expires;
