@@ -39,6 +39,7 @@ public static class Server
                     await Results.Text("Authorization has been denied for this request.", statusCode: 401).ExecuteAsync(ctx);
                 else await next();
             }
+            catch (ArgumentException e) { await Results.Text(e.Message, statusCode: 400).ExecuteAsync(ctx); }
             finally { gate.Release(); }
         });
         app.UseRouting();

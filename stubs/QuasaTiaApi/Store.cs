@@ -28,7 +28,7 @@ public class Store
 
     public JsonObject Set(string table, bool on, params (string k, string v)[] key)
     {
-        if (key.Any(x => string.IsNullOrWhiteSpace(x.v))) return null;
+        if (key.Any(x => string.IsNullOrWhiteSpace(x.v))) throw new ArgumentException("Datos incompletos.");
         T(table).RemoveAll(r => key.All(x => Ext.Eq(r.S(x.k), x.v)));
         if (!on) return null;
         var row = new JsonObject(key.Select(x => KeyValuePair.Create(x.k, (JsonNode)x.v)));

@@ -36,6 +36,8 @@ namespace QuasaTia.Tests
         static Task<bool> Holds(TestApp t, string table, bool on, params (string, string)[] key) =>
             TestApp.Until(() => t.Store.Has(table, key) == on);
 
+        static int Rechazos(TestApp t) => t.Out.ToString().Split("[alert] Error | Authorization has been denied").Length - 1;
+
         static string[] On<T>(IEnumerable<T> rows, Func<T, bool> on, Func<T, string> name) => rows.Where(on).Select(name).ToArray();
 
         [Fact]
@@ -107,6 +109,18 @@ namespace QuasaTia.Tests
             Assert.Equal("20220002", vm.STUDENTZAMO.Single().CodigoEstudiante);
             vm.InactivosAD = false;
             Assert.True(await Holds(t, "PermisoInactivos", false, ("UserName", "mlopez")));
+
+            t.RefuseCalls();
+            vm.ROLESUSER.First(r => r.Nombre_Rol == "Matrícula").RolAsignado = false;
+            vm.ROLESAREAS.First(r => r.Descripcion_Rol == "Registró").RolAsignado = false;
+            vm.InactivosAD = true;
+            vm.RESIDENCIASZAMO.First(r => r.CodigoEdificio == "E02").EdificioAsiganado = false;
+            vm.STUDENTZAMO.Single().EstudianteAsignado = false;
+            Assert.True(await TestApp.Until(() => Rechazos(t) == 5));
+            Assert.Equal(new[] { "Registró" }, On(vm.ROLESAREAS, r => r.RolAsignado, r => r.Descripcion_Rol));
+            Assert.Equal(new[] { "Estudiantes", "Matrícula" }, On(vm.ROLESUSER, r => r.RolAsignado, r => r.Nombre_Rol));
+            Assert.Equal(new[] { "E02" }, On(vm.RESIDENCIASZAMO, r => r.EdificioAsiganado, r => r.CodigoEdificio));
+            Assert.True(!vm.InactivosAD && vm.STUDENTZAMO.Single().EstudianteAsignado);
         }
 
         [Fact]
@@ -131,6 +145,11 @@ namespace QuasaTia.Tests
             await App.Navigator.PopAsync();
             vm.ROLESAREAS.First(r => r.Descripcion_Rol == "Clinica").SelectRolAreaCommand.Execute(null);
             area = await TestApp.Until(() => Main.RolesXArea != area && Main.RolesXArea.ROLESAREAS1.Count == 5 ? Main.RolesXArea : null);
+            Assert.Equal(new[] { "Fotografías" }, On(area.ROLESAREAS1, r => r.RolAsignado, r => r.Nombre_Rol));
+
+            t.RefuseCalls();
+            area.ROLESAREAS1.First(r => r.Nombre_Rol == "Fotografías").RolAsignado = false;
+            Assert.True(await TestApp.Until(() => Rechazos(t) == 1));
             Assert.Equal(new[] { "Fotografías" }, On(area.ROLESAREAS1, r => r.RolAsignado, r => r.Nombre_Rol));
         }
 
@@ -158,7 +177,13 @@ namespace QuasaTia.Tests
             Assert.True(await Holds(t, "UserAnios", false, ("UserName", "mlopez"), ("CodigoCarrera", "AGR"), ("AnoCarrera", "4")));
             await App.Navigator.PopAsync();
             Assert.Equal(new[] { "Primer Año" }, On((await OpenCareer(t, vm, "AGR")).ANIOSZAMO, a => a.AnioAsiganado, a => a.AnoCarreraLetras));
-            Assert.Empty(On((await OpenCareer(t, vm, "ALI")).ANIOSZAMO, a => a.AnioAsiganado, a => a.AnoCarreraLetras));
+            var ali = await OpenCareer(t, vm, "ALI");
+            Assert.Empty(On(ali.ANIOSZAMO, a => a.AnioAsiganado, a => a.AnoCarreraLetras));
+
+            t.RefuseCalls();
+            ali.ANIOSZAMO[0].AnioAsiganado = true;
+            Assert.True(await TestApp.Until(() => Rechazos(t) == 1));
+            Assert.Empty(On(ali.ANIOSZAMO, a => a.AnioAsiganado, a => a.AnoCarreraLetras));
         }
 
         [Fact]
@@ -181,6 +206,11 @@ namespace QuasaTia.Tests
             await App.Navigator.PopAsync();
             cuarto.SelectClasesAsignadaCommand.Execute(null);
             asig = await TestApp.Until(() => Main.AsignaturasCarrera != asig && Main.AsignaturasCarrera.ASIGNATURASUSER.Count == 2 ? Main.AsignaturasCarrera : null);
+            Assert.Equal(new[] { "Economía Agrícola" }, On(asig.ASIGNATURASUSER, a => a.AsignaturaAsignada, a => a.Asignatura));
+
+            t.RefuseCalls();
+            asig.ASIGNATURASUSER[1].AsignaturaAsignada = false;
+            Assert.True(await TestApp.Until(() => Rechazos(t) == 1));
             Assert.Equal(new[] { "Economía Agrícola" }, On(asig.ASIGNATURASUSER, a => a.AsignaturaAsignada, a => a.Asignatura));
         }
 

@@ -62,6 +62,7 @@ namespace QuasaTia.ViewModels
 
                         var controllerAsignado = String.Format("/Seguridad/PostAsignarCarreraAnios");
                         var responseAsignado = apiService.Post<CarreraAnios>(parameter.URLBase, "/api", controllerAsignado, user.TokenType, user.AccessToken, body);
+                        dialogService.ComprobarGuardado(responseAsignado, DeshacerAnioAsiganado);
                     }
                     else
                     {
@@ -75,10 +76,17 @@ namespace QuasaTia.ViewModels
 
                         var controllerNoAsignado = String.Format("/Seguridad/PostAsignarCarreraAnios");
                         var responseNoAsignado = apiService.Post<CarreraAnios>(parameter.URLBase, "/api", controllerNoAsignado, user.TokenType, user.AccessToken, body);
+                        dialogService.ComprobarGuardado(responseNoAsignado, DeshacerAnioAsiganado);
                     };
                 }
 
             }
+        }
+
+        private void DeshacerAnioAsiganado()
+        {
+            isAniosAsignado = !isAniosAsignado;
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(AnioAsiganado)));
         }
 
         public ICommand SelectClasesAsignadaCommand

@@ -96,9 +96,9 @@ namespace QuasaTia.ViewModels
                 {
                     AnoCarrera = item.AnoCarrera,
                     AnoCarreraLetras = item.AnoCarreraLetras,
-                    AnioAsiganado = item.AnioAsiganado,
                     CodigoCarrera = codigoCarrera.ToString(),
-                    usuarioEmp = usuario.ToString()
+                    usuarioEmp = usuario.ToString(),
+                    AnioAsiganado = item.AnioAsiganado
                 });
                 
             }

@@ -59,6 +59,7 @@ namespace QuasaTia.ViewModels
 
                         var controllerAsignado = String.Format("/Seguridad/PostSP_Asignaturas_Permiso_User");
                         var responseAsignado = apiService.Post<Asignatura_User_Request>(parameter.URLBase, "/api", controllerAsignado, user.TokenType, user.AccessToken, body);
+                        dialogService.ComprobarGuardado(responseAsignado, DeshacerAsignaturaAsignada);
                     }
                     else
                     {
@@ -71,10 +72,17 @@ namespace QuasaTia.ViewModels
 
                         var controllerNoAsignado = String.Format("/Seguridad/PostSP_Asignaturas_Permiso_User");
                         var responseNoAsignado = apiService.Post<Asignatura_User_Request>(parameter.URLBase, "/api", controllerNoAsignado, user.TokenType, user.AccessToken, body);
+                        dialogService.ComprobarGuardado(responseNoAsignado, DeshacerAsignaturaAsignada);
                     };
                 }
 
             }
+        }
+
+        private void DeshacerAsignaturaAsignada()
+        {
+            asignaturaAsignada = !asignaturaAsignada;
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(AsignaturaAsignada)));
         }
 
 

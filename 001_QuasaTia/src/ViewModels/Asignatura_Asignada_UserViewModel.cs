@@ -97,10 +97,10 @@ namespace QuasaTia.ViewModels
                 {
                     Anio = item.Anio,
                     Asignatura = item.Asignatura,
-                    AsignaturaAsignada = item.AsignaturaAsignada,
                     CodigoActividadAcademica = item.CodigoActividadAcademica,
                     TipoActividadAcademica = item.TipoActividadAcademica,
-                    Empleado_user = usuarioEmp.ToString()
+                    Empleado_user = usuarioEmp.ToString(),
+                    AsignaturaAsignada = item.AsignaturaAsignada
                 });
             }
         }

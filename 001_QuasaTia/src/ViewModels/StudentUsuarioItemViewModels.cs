@@ -64,6 +64,7 @@ namespace QuasaTia.ViewModels
                             user.TokenType,
                             user.AccessToken,
                             request);
+                        dialogService.ComprobarGuardado(response, DeshacerEstudianteAsignado);
                     }
                     else
                     {
@@ -81,9 +82,16 @@ namespace QuasaTia.ViewModels
                             user.TokenType,
                             user.AccessToken,
                             request);
+                        dialogService.ComprobarGuardado(response, DeshacerEstudianteAsignado);
                     }
                 }
             }
+        }
+
+        private void DeshacerEstudianteAsignado()
+        {
+            estudianteAsignado = !estudianteAsignado;
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(EstudianteAsignado)));
         }
         #endregion
     }

@@ -69,6 +69,7 @@ namespace QuasaTia.ViewModels
                        User_local.TokenType,
                        User_local.AccessToken,
                        Solicitud);
+                        this.dialogService.ComprobarGuardado(response, this.DeshacerEdificioAsiganado);
                     }
                     else
                     {
@@ -88,11 +89,18 @@ namespace QuasaTia.ViewModels
                       User_local.TokenType,
                       User_local.AccessToken,
                       Solicitud);
+                        this.dialogService.ComprobarGuardado(response, this.DeshacerEdificioAsiganado);
                     }
                 }
                    
             }
           
+        }
+
+        private void DeshacerEdificioAsiganado()
+        {
+            this.edificioAsiganado = !this.edificioAsiganado;
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(EdificioAsiganado)));
         }
 
         #endregion

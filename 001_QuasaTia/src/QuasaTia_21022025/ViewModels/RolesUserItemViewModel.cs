@@ -90,6 +90,7 @@ namespace QuasaTia.ViewModels
                         User_local.TokenType,
                         User_local.AccessToken,
                         Solicitud);
+                        this.dialogService.ComprobarGuardado(response, this.DeshacerRolAsignado);
                     }
                     else
                     {
@@ -112,9 +113,16 @@ namespace QuasaTia.ViewModels
                              User_local.TokenType,
                              User_local.AccessToken,
                              Solicitud);
+                        this.dialogService.ComprobarGuardado(response, this.DeshacerRolAsignado);
                     }
                 }
             }
+        }
+
+        private void DeshacerRolAsignado()
+        {
+            this.isRemembered = !this.isRemembered;
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(RolAsignado)));
         }
 
         #endregion

@@ -305,9 +305,9 @@ namespace QuasaTia.ViewModels
                 {
                     CodigoEdificio = residencia.CodigoEdificio,
                     CodigoTipoEdificio = residencia.CodigoTipoEdificio,
-                    EdificioAsiganado = residencia.EdificioAsiganado,
                     NombreEdificios = residencia.NombreEdificios,
-                    UsuarioEmp = userName
+                    UsuarioEmp = userName,
+                    EdificioAsiganado = residencia.EdificioAsiganado
                 });
             }
         }
@@ -335,8 +335,8 @@ namespace QuasaTia.ViewModels
                     Cod_Rol = role.Cod_Rol,
                     Estado_Rol = role.Estado_Rol,
                     Nombre_Rol = role.Nombre_Rol,
-                    RolAsignado = role.RolAsignado,                    
-                    Usuario = userName
+                    Usuario = userName,
+                    RolAsignado = role.RolAsignado
                 });
             }
         }
@@ -351,8 +351,8 @@ namespace QuasaTia.ViewModels
                     Descripcion_Rol = role.Descripcion_Rol,                   
                     Estado_Rol = role.Estado_Rol,
                     Nombre_Rol = role.Nombre_Rol,
-                    RolAsignado = role.RolAsignado,
-                    Usuario = userName
+                    Usuario = userName,
+                    RolAsignado = role.RolAsignado
                 });
             }
         }
@@ -474,8 +474,8 @@ namespace QuasaTia.ViewModels
                     PaisNacimiento = student.PaisNacimiento,
                     Residencia = student.Residencia,
                     Telefono = student.Telefono,
-                    EstudianteAsignado = student.EstudianteAsignado,
-                    Usuario_Emp = userName
+                    Usuario_Emp = userName,
+                    EstudianteAsignado = student.EstudianteAsignado
 
                 });
             }
@@ -535,6 +535,7 @@ namespace QuasaTia.ViewModels
                         User_local.TokenType,
                         User_local.AccessToken,
                         Solicitud);
+                        this.dialogService.ComprobarGuardado(response, this.DeshacerInactivosAD);
                     }
                     else
                     {
@@ -553,9 +554,16 @@ namespace QuasaTia.ViewModels
                              User_local.TokenType,
                              User_local.AccessToken,
                              Solicitud);
+                        this.dialogService.ComprobarGuardado(response, this.DeshacerInactivosAD);
                     }
                 }
             }
+        }
+
+        private void DeshacerInactivosAD()
+        {
+            this.inactivosAD = !this.inactivosAD;
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(InactivosAD)));
         }
 
         #endregion
