@@ -169,7 +169,14 @@ namespace QuasaTia.Tests
             vm.CalculoPromCommand.Execute(null);
             Assert.Equal(100m, vm.PromGlobalDeseado);
 
+            var permitir = t.RefuseCalls();
             var fila = vm.ClasesProm[1];
+            fila.BeginEdit();
+            fila.Nota = 95;
+            fila.EndEdit();
+            Assert.True(await TestApp.Until(() => t.Out.ToString().Contains("[alert] Error | Authorization has been denied") && !vm.IsVisibleLoading));
+            Assert.Empty(t.Store.Tables["CalculoNotas"]);
+            permitir();
             fila.BeginEdit();
             fila.Nota = 120;
             fila.EndEdit();
@@ -184,6 +191,14 @@ namespace QuasaTia.Tests
         {
             await using var t = await TestApp.Start();
             await t.LogIn();
+            await Submenu<CalculoPromedioPage>(t, "CalProm17", "20250005");
+            var sinCreditos = Main.CalculoPromClases;
+            await TestApp.Until(() => sinCreditos.IsVisible);
+            sinCreditos.PromGlobalDeseado = 90;
+            sinCreditos.CalculoPromCommand.Execute(null);
+            Assert.Equal(0m, sinCreditos.PromNesesario);
+            Assert.Empty(sinCreditos.ClasesProm);
+
             await Submenu<CalculoPromedioPage>(t, "CalProm17", "20250005", () => t.Store.Tables["Students"].RemoveAll(r => r["CodigoEstudiante"].ToString() == "20250005"));
             var vm = Main.CalculoPromClases;
             await TestApp.Until(() => t.Out.ToString().Contains("Estudiante no encontrado"));

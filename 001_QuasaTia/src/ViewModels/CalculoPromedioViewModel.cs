@@ -216,7 +216,7 @@ namespace QuasaTia.ViewModels
             var TotalN = CreditoAcumulado + CreditoActual;
             var Total = (TotalN * PromGlobalDeseado);
             var T2 = Total - NotaAcumulada;
-            var T3 = T2 / CreditoActual;
+            var T3 = CreditoActual > 0 ? T2 / CreditoActual : 0;
 
             PromNesesario = decimal.Parse(String.Format("{0:N}", T3));
 
@@ -289,6 +289,8 @@ namespace QuasaTia.ViewModels
 
             if (!response.IsSuccess)
             {
+                await dialogService.ShowMessage("Error", response.Message);
+                IsVisibleLoading = false;
                 return;
             }
 
@@ -339,7 +341,7 @@ namespace QuasaTia.ViewModels
             var TotalN = CreditoAcumulado + CreditoActual;
             var Total = TotalN * PromGlobalDeseado;
             var T2 = Total - NotaAcumulada;
-            var T3 = T2 / CreditoActual;
+            var T3 = CreditoActual > 0 ? T2 / CreditoActual : 0;
 
             PromNesesario = decimal.Parse(String.Format("{0:N}", T3));
         }
