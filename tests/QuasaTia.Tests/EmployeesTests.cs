@@ -219,7 +219,7 @@ namespace QuasaTia.Tests
         {
             await using var t = await TestApp.Start();
             await OpenList(t);
-            t.Store.Tokens.Clear();
+            t.RefuseCalls();
             Main.EmpleadosList.LISEMPLEADOS.First(e => e.UserName == "mlopez").SelectEmpleadosCommand.Execute(null);
             Assert.True(await TestApp.Until(() => t.Out.ToString().Contains("[alert] Error | Authorization has been denied for this request.")));
             Assert.Empty(Main.RolesUser.ROLESAREAS);
