@@ -3,7 +3,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
     
-namespace QuasaTia.Services
+namespace QuasaTia.View
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FaltaViewTemplate : ContentView
