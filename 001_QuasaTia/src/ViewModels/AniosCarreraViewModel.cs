@@ -80,8 +80,8 @@ namespace QuasaTia.ViewModels
                 return;
             }
 
-            List<QuasaTia.Models.Anios> AnosArreras = (List <QuasaTia.Models.Anios>)response.Result;
-            this.ReloadAnios(AnosArreras);
+            List<QuasaTia.Models.Anios> anosCarreras = (List <QuasaTia.Models.Anios>)response.Result;
+            this.ReloadAnios(anosCarreras);
 
         }
 
