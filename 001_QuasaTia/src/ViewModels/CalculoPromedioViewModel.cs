@@ -231,8 +231,8 @@ namespace QuasaTia.ViewModels
                 return;
             }
 
-            List<ClasesCalculoPromedio> Index = response.Result as List<ClasesCalculoPromedio>;
-            this.ReloadAsignaturas(Index);
+            List<ClasesCalculoPromedio> clases = response.Result as List<ClasesCalculoPromedio>;
+            this.ReloadAsignaturas(clases);
             PromTrimestreText = String.Format("Promedio Trimestre: {0:N}", PromTrimestre);
             IsVisible = true;
             IsIndicator = false;
@@ -263,8 +263,8 @@ namespace QuasaTia.ViewModels
                 return;
             }
 
-            List<ClasesCalculoPromedio> Index = response.Result as List<ClasesCalculoPromedio>;
-            this.ReloadAsignaturas(Index);
+            List<ClasesCalculoPromedio> clases = response.Result as List<ClasesCalculoPromedio>;
+            this.ReloadAsignaturas(clases);
             PromTrimestreText = String.Format("Promedio Trimestre: {0:N} ", PromTrimestre);
             IsVisibleLoading = false;
 
