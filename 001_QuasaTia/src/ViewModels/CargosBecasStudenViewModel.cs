@@ -216,9 +216,9 @@ namespace QuasaTia.ViewModels
             var param = DataSQLite.Instancia.GetAllParam().FirstOrDefault();
 
             //PETICION 1 para traer el estado de Cuenta
-            string controllerlogin = $"/CargosBecas/GetEstadoCuenta?id={codigoEstudiante}";
+            string controllerEstadoCuenta = $"/CargosBecas/GetEstadoCuenta?id={codigoEstudiante}";
 
-            var response2 = await apiService.Get<EstadoCuentaStudent>(param.URLBase, "/api", controllerlogin, user.TokenType, user.AccessToken);
+            var response2 = await apiService.Get<EstadoCuentaStudent>(param.URLBase, "/api", controllerEstadoCuenta, user.TokenType, user.AccessToken);
 
             if (!response2.IsSuccess)
             {
@@ -264,16 +264,16 @@ namespace QuasaTia.ViewModels
         private void ReloadCargos(List<CargosBecas> result)
         {
             CARGOBECA.Clear();
-            foreach (var CARGOBECA in result)
+            foreach (var cargoBeca in result)
             {
                 this.CARGOBECA.Add(new CargosBecasStudenItemViewModel
                 {
-                    DescripcionFondo = CARGOBECA.DescripcionFondo,
-                    Total = CARGOBECA.Total,
-                    CodigoEstudiante = CARGOBECA.CodigoEstudiante,
-                    Ano = CARGOBECA.Ano,
-                    Monto = CARGOBECA.Monto,
-                    NombrePatrocinador = CARGOBECA.NombrePatrocinador,
+                    DescripcionFondo = cargoBeca.DescripcionFondo,
+                    Total = cargoBeca.Total,
+                    CodigoEstudiante = cargoBeca.CodigoEstudiante,
+                    Ano = cargoBeca.Ano,
+                    Monto = cargoBeca.Monto,
+                    NombrePatrocinador = cargoBeca.NombrePatrocinador,
                 });
             }
         }
