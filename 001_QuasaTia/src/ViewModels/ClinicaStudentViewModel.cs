@@ -268,15 +268,15 @@ namespace QuasaTia.ViewModels
             INCAPACIDAD2.Clear();
 
 
-            foreach (var consultas2 in result)
+            foreach (var incapacidad in result)
             {
                 j = j + 1;
                 INCAPACIDAD2.Add(new ClinicaStudentIncapacidadItemViewModel
                 {
-                    cns_codigo = consultas2.cns_codigo,
-                    rep_fdesde = consultas2.rep_fdesde,
-                    rep_fhasta = consultas2.rep_fhasta,
-                    rep_indicado_por_medico = consultas2.rep_indicado_por_medico,
+                    cns_codigo = incapacidad.cns_codigo,
+                    rep_fdesde = incapacidad.rep_fdesde,
+                    rep_fhasta = incapacidad.rep_fhasta,
+                    rep_indicado_por_medico = incapacidad.rep_indicado_por_medico,
                     AlertColor = j % 2 == 0 ? Xamarin.Forms.Color.Orange : Xamarin.Forms.Color.Red,
                 });
 
