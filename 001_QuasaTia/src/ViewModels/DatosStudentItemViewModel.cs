@@ -62,9 +62,9 @@ namespace QuasaTia.ViewModels
 
         public void Display()
         {
-            var dynamicActionSheet = Application.Current.MainPage;
+            var mainPage = Application.Current.MainPage;
 
-            dynamicActionSheet.DisplayActionSheet("Datos Generales", "Cancel", null, Codigo_Est_D, Nombre_Est_D, Carrera_Est_D, Pais_Est_D, Edad_Est_D, Residencia_Est_D, Cuarto_Est_D, Grupo_Est_D, Seccion_Est_D);
+            mainPage.DisplayActionSheet("Datos Generales", "Cancel", null, Codigo_Est_D, Nombre_Est_D, Carrera_Est_D, Pais_Est_D, Edad_Est_D, Residencia_Est_D, Cuarto_Est_D, Grupo_Est_D, Seccion_Est_D);
         }
     }
 }
