@@ -219,10 +219,10 @@ namespace QuasaTia.ViewModels
 
         private void EnviarSolicitud()
         {
-            SugerenciaError();
+            GuardarFotografia();
         }
 
-        private async void SugerenciaError()
+        private async void GuardarFotografia()
         {
             IsRunning = true;
 
