@@ -331,7 +331,7 @@ namespace QuasaTia.ViewModels
         {
             this.HISTORIAL.Clear();
 
-            int var=0;
+            int count=0;
             foreach (var item in result)
             {
                 this.HISTORIAL.Add(new HistorialStudentItemViewModel
@@ -341,12 +341,12 @@ namespace QuasaTia.ViewModels
                     PromedioTrimestre = item.PromedioTrimestre,
                     PromGlobal = item.PromGlobal,
                 });
-                if (var == 0)
+                if (count == 0)
                 {
                     this.PeriodoGlobal = $"{item.PromGlobal} %";
                     this.PeriodoUltTrimetre = $"{item.PromedioTrimestre} %";
                 }
-                var++;
+                count++;
             }
         }
         #endregion
