@@ -25,20 +25,20 @@ namespace QuasaTia.ViewModels
         private DialogService dialogService;
         private NavigationService navigationService;
         //Variables
-        private int v1;
-        private string v2;
-        private string v3;
+        private int codigo;
+        private string estado;
+        private string filtro;
 
-        public ListStudenProcMatriculaViewModel(int v1, string v2, string v3)
+        public ListStudenProcMatriculaViewModel(int codigo, string estado, string filtro)
         {
-            this.v1 = v1;
-            this.v2 = v2;
-            this.v3 = v3;
+            this.codigo = codigo;
+            this.estado = estado;
+            this.filtro = filtro;
             apiService = new ApiService();
             dialogService = new DialogService();
             navigationService = new NavigationService();
             ProcMatrPC = new ObservableCollection<ProcesoMatriculaCompletadoPendientesItemViewModel>();
-            LoadStudents(v1,v2,v3);                
+            LoadStudents(codigo,estado,filtro);                
         }
         public bool IsRefreshing
         {
@@ -116,7 +116,7 @@ namespace QuasaTia.ViewModels
         public void Refresh()
         {
             IsRefreshing = true;
-            LoadStudents(v1,v2,v3);
+            LoadStudents(codigo,estado,filtro);
             IsRefreshing = false;
         }
         public ICommand SearchStudentProcMatCommand
@@ -126,7 +126,7 @@ namespace QuasaTia.ViewModels
         public void SearchStudent()
         {
             var searchStudentMatr = FilterStudenProcM;
-            LoadStudentsFilter(v1, v2, searchStudentMatr);
+            LoadStudentsFilter(codigo, estado, searchStudentMatr);
         }
     }
 }
