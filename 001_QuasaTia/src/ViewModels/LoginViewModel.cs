@@ -120,12 +120,12 @@ namespace QuasaTia.ViewModels
         private async void LoadUser()
         {
             var parameters = DataSQLite.Instancia.GetAllParam().FirstOrDefault();
-            var jose = new UserRequest2
+            var userRequest = new UserRequest2
             {
                 Email = email,
                 Password = password
             };
-            Response response2 = await apiService.GetUserByEmail2<UserRequest2>(parameters.URLBase, "/api", "/Users/Login", jose);
+            Response response2 = await apiService.GetUserByEmail2<UserRequest2>(parameters.URLBase, "/api", "/Users/Login", userRequest);
 
             if (!response2.IsSuccess)
             {
@@ -166,7 +166,7 @@ namespace QuasaTia.ViewModels
                                        "/Users/Login",
                                        token.TokenType,
                                        token.AccessToken,
-                                       jose);
+                                       userRequest);
 
             if (!response.IsSuccess)
             {
