@@ -235,7 +235,7 @@ namespace QuasaTia.ViewModels
                 return;
             }
 
-            var prediction = new Login
+            var login = new Login
             {
                 Cod_Usu = email,
                 Pass_usu = password
