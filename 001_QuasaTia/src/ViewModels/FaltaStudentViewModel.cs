@@ -417,10 +417,10 @@ namespace QuasaTia.ViewModels
                 return;
             }
 
-            var requi = (List<Faltas>)response.Result;
+            var faltas = (List<Faltas>)response.Result;
 
 
-            this.ReloadFaltas(requi);
+            this.ReloadFaltas(faltas);
 
             var controllerpendientes = string.Format("/Estudiantes/GetSp_ReporteFaltaPendienteAprovar?codigoEstudiante={0}", this.codigoEstudiante);
 
@@ -438,9 +438,9 @@ namespace QuasaTia.ViewModels
                 return;
             }
 
-            var requipendiente = (List<Faltas>)responsePendiente.Result;
+            var faltasPendientes = (List<Faltas>)responsePendiente.Result;
 
-            this.ReloadFaltasPendientes(requipendiente);
+            this.ReloadFaltasPendientes(faltasPendientes);
 
             FaltaPendienteAprobar = FALTAPROVAR.Count.ToString();
 
@@ -507,11 +507,11 @@ namespace QuasaTia.ViewModels
             }
         }
 
-        private void ReloadFaltas(List<Faltas> requi)
+        private void ReloadFaltas(List<Faltas> result)
         {
             FALTA.Clear();
             int count = 0;
-            foreach (var o in requi)
+            foreach (var o in result)
             {
                 count++;
                 FALTA.Add(new FaltaStudentItemViewModel
