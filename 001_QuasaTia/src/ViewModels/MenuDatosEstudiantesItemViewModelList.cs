@@ -76,7 +76,6 @@ namespace QuasaTia.ViewModels
             }
             if (Codigo == "Hist1")
             {
-                var FRanking = Ranking;
                 var mainViewModel = MainViewModel.GetInstance();
                 mainViewModel.HISTORIALStudent = new HistorialStudentViewModel(this.CodigoEstudiante,this.FullName,this.Ranking);
                await this.navigationService.Navigate("HistorialStudentPage");
