@@ -112,8 +112,8 @@ namespace QuasaTia.ViewModels
 
 
             //Instancio el año Actual
-            DateTime fMatriculaIns = DateTime.Today;
-            this.Anio = fMatriculaIns.Year;
+            DateTime hoy = DateTime.Today;
+            this.Anio = hoy.Year;
 
 
             this.codigoEstudiante = codigoEstudiante;
