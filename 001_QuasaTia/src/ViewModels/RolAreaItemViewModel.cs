@@ -39,24 +39,24 @@ namespace QuasaTia.ViewModels
         #endregion
 
         #region Propiedades
-        private bool isRemembered;
+        private bool rolAsignado;
         #endregion
 
         #region Propiedades
         public bool RolAsignado
         {
-            get { return this.isRemembered; }
+            get { return this.rolAsignado; }
             set
             {
-                if (this.isRemembered != value)
+                if (this.rolAsignado != value)
                 {
-                    this.isRemembered = value;
+                    this.rolAsignado = value;
                     this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("RolAsignado"));
 
                     User User_local = DataSQLite.Instancia.GetAllUser().FirstOrDefault();
                     Parameter Parameter_local = DataSQLite.Instancia.GetAllParam().FirstOrDefault();
 
-                    if (this.isRemembered == true)
+                    if (this.rolAsignado == true)
                     {
                            AsignarRoles Solicitud = new AsignarRoles
                         {
@@ -108,7 +108,7 @@ namespace QuasaTia.ViewModels
 
         private void DeshacerRolAsignado()
         {
-            this.isRemembered = !this.isRemembered;
+            this.rolAsignado = !this.rolAsignado;
             this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(RolAsignado)));
         }
 

@@ -55,18 +55,18 @@ namespace QuasaTia.ViewModels
         }
 
         #region Propiedades
-        private bool isRemembered;
+        private bool rolAsignado;
         #endregion
 
         #region Propiedades
         public new bool RolAsignado
         {
-            get { return this.isRemembered; }
+            get { return this.rolAsignado; }
             set
             {
-                if (this.isRemembered != value)
+                if (this.rolAsignado != value)
                 {
-                    this.isRemembered = value;
+                    this.rolAsignado = value;
                     this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("RolAsignado"));
 
 
@@ -74,7 +74,7 @@ namespace QuasaTia.ViewModels
                     User User_local = DataSQLite.Instancia.GetAllUser().FirstOrDefault();
                     Parameter Parameter_local = DataSQLite.Instancia.GetAllParam().FirstOrDefault();
 
-                    if (this.isRemembered == true)
+                    if (this.rolAsignado == true)
                     {
                         AsignarRoles Solicitud = new AsignarRoles
                         {
@@ -126,7 +126,7 @@ namespace QuasaTia.ViewModels
 
         private void DeshacerRolAsignado()
         {
-            this.isRemembered = !this.isRemembered;
+            this.rolAsignado = !this.rolAsignado;
             this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(RolAsignado)));
         }
 
