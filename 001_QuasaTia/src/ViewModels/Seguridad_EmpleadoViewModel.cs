@@ -96,26 +96,26 @@ namespace QuasaTia.ViewModels
 				return;
 			}
 
-			var StudentUser = (List<Seguridad_Empleado>)response.Result;
+			var Usuarios = (List<Seguridad_Empleado>)response.Result;
 
-			ReloadUsuarios(StudentUser);
+			ReloadUsuarios(Usuarios);
 		}
 
 		private void ReloadUsuarios(List<Seguridad_Empleado> result)
 		{
 			LISEMPLEADOS.Clear();
 			ItemsGrouped.Clear();
-			foreach (var student in result)
+			foreach (var empleado in result)
 			{
 				LISEMPLEADOS.Add(new Seguridad_EmpleadoItemViewModel
 				{
-					Apellidos = student.Apellidos,
-					Cod_Rol = student.Cod_Rol,
-					DisplayName = student.DisplayName,
-					Cod_Usuario = student.Cod_Usuario,
-					Email = student.Email,
-					Nombres = student.Nombres,
-					UserName = student.UserName
+					Apellidos = empleado.Apellidos,
+					Cod_Rol = empleado.Cod_Rol,
+					DisplayName = empleado.DisplayName,
+					Cod_Usuario = empleado.Cod_Usuario,
+					Email = empleado.Email,
+					Nombres = empleado.Nombres,
+					UserName = empleado.UserName
 				});
 			}
 			LoadDataAsync();
