@@ -84,8 +84,8 @@ namespace QuasaTia.ViewModels
 
 			if (!response.IsSuccess)
 				return;
-			var ListadoEstudiantes = (List<ListadoEstudiantesFoto>)response.Result;
-			ReloadListado(ListadoEstudiantes);
+			var estudiantes = (List<ListadoEstudiantesFoto>)response.Result;
+			ReloadListado(estudiantes);
 		}
 
 		private void ReloadListado(List<ListadoEstudiantesFoto> result)
