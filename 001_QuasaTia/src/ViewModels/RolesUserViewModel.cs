@@ -236,7 +236,7 @@ namespace QuasaTia.ViewModels
             var inactivos = responseinactivo.Result.ToString();
 
             var AD = false;
-            if (int.Parse(inactivos.ToString()) == 1)
+            if (int.Parse(inactivos) == 1)
             {
                 AD = true;
             }
@@ -495,8 +495,7 @@ namespace QuasaTia.ViewModels
 
         public void SearchStudent()
         {
-            string busqueda = this.Filter;
-            this.LoadStudents(busqueda);
+            this.LoadStudents(this.Filter);
         }
 
         #endregion

@@ -44,7 +44,6 @@ namespace QuasaTia.ViewModels
 			}
 			if (Codigo == "HistAca17")
 			{
-				var FRanking = Ranking;
 				MainViewModel mainViewModel = MainViewModel.GetInstance();
 				mainViewModel.HISTORIALStudent = new HistorialStudentViewModel(CodigoEstudiante, FullName, "0" );
 				await navigationService.Navigate("HistorialSeguimientoPage");
