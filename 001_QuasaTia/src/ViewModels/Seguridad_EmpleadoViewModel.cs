@@ -140,7 +140,6 @@ namespace QuasaTia.ViewModels
 		}
 		#endregion
 
-		#region Tarea2
 		public ICommand RefreshCommand
 		{
 			get
@@ -202,7 +201,6 @@ namespace QuasaTia.ViewModels
 			var filtroEmpl = Filter ?? string.Empty;
 			LoadEmpleadosFilter(filtroEmpl.Trim());
 		}
-		#endregion
 
 	}
 }

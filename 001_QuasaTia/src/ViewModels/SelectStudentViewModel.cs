@@ -225,7 +225,6 @@ namespace QuasaTia.ViewModels
 		}
 		#endregion
 
-		#region Tarea2
 		public ICommand RefreshCommand
 		{
 			get
@@ -255,7 +254,6 @@ namespace QuasaTia.ViewModels
 			var fitroStudent = Filter ?? string.Empty;
 			LoadStudents(fitroStudent.Trim());
 		}
-		#endregion
 
 	}
 }

@@ -105,7 +105,6 @@ namespace QuasaTia.ViewModels
 		}
 		#endregion
 
-		#region Tarea2
 		public ICommand RefreshCommand
 		{
 			get
@@ -139,7 +138,6 @@ namespace QuasaTia.ViewModels
 
 			IsRefreshing = false;
 		}
-		#endregion
 
 	}
 }
