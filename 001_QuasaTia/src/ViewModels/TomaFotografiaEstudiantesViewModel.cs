@@ -84,8 +84,8 @@ namespace QuasaTia.ViewModels
 
 			if (!response.IsSuccess)
 				return;
-			var ListadoEstudiantes = (List<ListadoEstudiantesFoto>)response.Result;
-			ReloadListado(ListadoEstudiantes);
+			var estudiantes = (List<ListadoEstudiantesFoto>)response.Result;
+			ReloadListado(estudiantes);
 		}
 
 		private void ReloadListado(List<ListadoEstudiantesFoto> result)
@@ -105,7 +105,6 @@ namespace QuasaTia.ViewModels
 		}
 		#endregion
 
-		#region Tarea2
 		public ICommand RefreshCommand
 		{
 			get
@@ -139,7 +138,6 @@ namespace QuasaTia.ViewModels
 
 			IsRefreshing = false;
 		}
-		#endregion
 
 	}
 }
