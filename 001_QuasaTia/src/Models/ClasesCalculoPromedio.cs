@@ -117,7 +117,7 @@ namespace QuasaTia.Models
 
         public void EndEdit()
         {
-            int val = 100;
+            int notaMaxima = 100;
             if (storedValues != null)
             {
                 storedValues.Clear();
@@ -125,13 +125,13 @@ namespace QuasaTia.Models
             }
             var instance = MainViewModel.GetInstance();
             instance.CalculoPromClases.CodActividad = CodigoActividadAcademica;
-            var val1 = Nota;
-            if (val1 > val)
+            var notaAct = Nota;
+            if (notaAct > notaMaxima)
             {
-                val1 = val;
-                Nota = val;
+                notaAct = notaMaxima;
+                Nota = notaMaxima;
             }
-            instance.CalculoPromClases.NotaAct = val1;
+            instance.CalculoPromClases.NotaAct = notaAct;
             instance.CalculoPromClases.IsVisibleLoading = true;
         }
     }
