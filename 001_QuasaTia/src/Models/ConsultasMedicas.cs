@@ -39,8 +39,7 @@ namespace QuasaTia.Models
         {
             get
             {
-                var dateI = string.Format("Entrada:{0:d}", FechaEntrada.Value);
-                return dateI;
+                return string.Format("Entrada:{0:d}", FechaEntrada.Value);
             }
 
         }
@@ -49,8 +48,7 @@ namespace QuasaTia.Models
         {
             get
             {
-                var dateI = string.Format("Salida:{0:d}", FechaSalida.Value);
-                return dateI;
+                return string.Format("Salida:{0:d}", FechaSalida.Value);
             }
 
         }
@@ -59,8 +57,7 @@ namespace QuasaTia.Models
         {
             get
             {
-                var dateI = string.Format("{0}", NombreMedico.ToString());
-                return dateI;
+                return string.Format("{0}", NombreMedico.ToString());
             }
 
         }

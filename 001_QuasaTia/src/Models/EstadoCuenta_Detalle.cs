@@ -32,8 +32,7 @@ namespace QuasaTia.Models
         {
             get
             {
-                var Date = string.Format("{0} {1} {2}", vou_modulo, vou_tipo, vou_correlativo);
-                return Date;
+                return string.Format("{0} {1} {2}", vou_modulo, vou_tipo, vou_correlativo);
             }
         }
 
@@ -41,8 +40,7 @@ namespace QuasaTia.Models
         {
             get
             {
-                var Date = string.Format("{0}", par_fecha.Value.ToString("dd/MM/yyyy"));
-                return Date;
+                return string.Format("{0}", par_fecha.Value.ToString("dd/MM/yyyy"));
             }
         }
     }

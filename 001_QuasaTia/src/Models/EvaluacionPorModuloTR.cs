@@ -20,8 +20,7 @@ namespace QuasaTia.Models
         {
             get
             {
-                var dateI = string.Format("{0:d}", FechaNota.Value);
-                return dateI;
+                return string.Format("{0:d}", FechaNota.Value);
             }
 
         }
@@ -30,8 +29,7 @@ namespace QuasaTia.Models
         {
             get
             {
-                var total = double.Parse(Promedio_Total.ToString()) * .70;
-                return total;
+                return double.Parse(Promedio_Total.ToString()) * .70;
             }
         }
     }

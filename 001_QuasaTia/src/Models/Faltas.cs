@@ -16,8 +16,7 @@ namespace QuasaTia.Models
         {
             get
             {
-                var dateI = string.Format("{0:d}", FechaAccion.Value);
-                return dateI;
+                return string.Format("{0:d}", FechaAccion.Value);
             }
 
         }

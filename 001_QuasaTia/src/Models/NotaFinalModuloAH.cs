@@ -17,8 +17,7 @@ namespace QuasaTia.Models
         {
             get
             {
-                var val = (double)(PromedioEV ?? 0) + (double)(PromedioTR ?? 0);
-                return string.Format("{0: 0.00}", val);
+                return string.Format("{0: 0.00}", (double)(PromedioEV ?? 0) + (double)(PromedioTR ?? 0));
             }
         }
 
