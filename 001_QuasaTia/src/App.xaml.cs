@@ -77,12 +77,12 @@ namespace QuasaTia
                     else
                     {
                         string[] Descripcion = ResponseVersion.Result.ToString().Split('*');
-                        bool answer = await Application.Current.MainPage.DisplayAlert("¿Actualizar?", Descripcion[0].ToString(), "Yes", "No");                        
+                        bool answer = await Application.Current.MainPage.DisplayAlert("¿Actualizar?", Descripcion[0], "Yes", "No");                        
                         if (answer)
                         {
                             try
                             {                                
-                                await Xamarin.Essentials.Browser.OpenAsync(Descripcion[1].ToString());
+                                await Xamarin.Essentials.Browser.OpenAsync(Descripcion[1]);
                             }
                             catch (Exception ex)    
                             {                               
