@@ -72,22 +72,22 @@ namespace QuasaTia.Pages
             Chart1.Chart = chart2;
         }
 
-        public void load(string valor1, string valor2, string valor3)
+        public void load(string restante, string completadas, string total)
         {
             var entries = new[]
                 {
-                new Entry(int.Parse(valor1))
+                new Entry(int.Parse(restante))
                 {
                     Color = SKColor.Parse("#C0392B"),
                     Label = "Pendientes",
-                    ValueLabel = valor1,
+                    ValueLabel = restante,
 
                 },
-                new Entry(int.Parse(valor2))
+                new Entry(int.Parse(completadas))
                 {
                     Color = SKColor.Parse("#16A085"),
                     Label = "Completados",
-                    ValueLabel = valor2,
+                    ValueLabel = completadas,
                 }
             };
 
