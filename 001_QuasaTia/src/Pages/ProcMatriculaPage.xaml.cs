@@ -68,8 +68,8 @@ namespace QuasaTia.Pages
                 });
             }
 
-            var chart2 = new BarChart() {  Entries = entries, PointMode = PointMode.Square,PointSize = 15f };
-            Chart1.Chart = chart2;
+            var chart = new BarChart() {  Entries = entries, PointMode = PointMode.Square,PointSize = 15f };
+            Chart1.Chart = chart;
         }
 
         public void load(string restante, string completadas, string total)
