@@ -98,16 +98,16 @@ namespace QuasaTia.Pages
         private async void OnCompletada(object sender, EventArgs e)
         {
             MenuItem mi = (MenuItem)sender;
-            ProcMatriculaItemViewModel ev = (ProcMatriculaItemViewModel)mi.CommandParameter;
-            MainViewModel.GetInstance().CPMatricula = new ListStudenProcMatriculaViewModel(ev.Codigo, "S", "");
+            ProcMatriculaItemViewModel requisito = (ProcMatriculaItemViewModel)mi.CommandParameter;
+            MainViewModel.GetInstance().CPMatricula = new ListStudenProcMatriculaViewModel(requisito.Codigo, "S", "");
             await navigationService.Navigate("PendientesCompleMatricula");
         }
 
         private async void OnPendiente(object sender, EventArgs e)
         {
             MenuItem mi = (MenuItem)sender;
-            ProcMatriculaItemViewModel ev = (ProcMatriculaItemViewModel)mi.CommandParameter;
-            MainViewModel.GetInstance().CPMatricula = new ListStudenProcMatriculaViewModel(ev.Codigo, "N", "");
+            ProcMatriculaItemViewModel requisito = (ProcMatriculaItemViewModel)mi.CommandParameter;
+            MainViewModel.GetInstance().CPMatricula = new ListStudenProcMatriculaViewModel(requisito.Codigo, "N", "");
             await navigationService.Navigate("PendientesCompleMatricula");
 
         }
