@@ -22,22 +22,22 @@ namespace QuasaTia.Pages
         private async void Onmore(object sender, EventArgs e)
         {
             MenuItem menuItem = (MenuItem)sender;
-            SeguimientoListadoItemViewModel yVM = (SeguimientoListadoItemViewModel)menuItem.CommandParameter;
-            await Application.Current.MainPage.DisplayActionSheet("INFORMACIÓN ESTUDIANTE", "Cancel", null, "Código: " + yVM.CodigoEstudiante, "Nombre: " + yVM.Estudiante, "Edad: " + yVM.Edad, "Clase: " + yVM.Clase, "País: " + yVM.PaisNacimiento, "Teléfono: " + yVM.Telefono, "Correo: " + yVM.CorreoPersonal, "Carrera: " + yVM.NombreCarrera, "Año: " + yVM.AnoCarreraLetras, "Ranking: " + yVM.Ranking, "Residencia: " + yVM.Residencia, "Cuarto: " + yVM.Cuarto, yVM.CampoAdicionales);
+            SeguimientoListadoItemViewModel item = (SeguimientoListadoItemViewModel)menuItem.CommandParameter;
+            await Application.Current.MainPage.DisplayActionSheet("INFORMACIÓN ESTUDIANTE", "Cancel", null, "Código: " + item.CodigoEstudiante, "Nombre: " + item.Estudiante, "Edad: " + item.Edad, "Clase: " + item.Clase, "País: " + item.PaisNacimiento, "Teléfono: " + item.Telefono, "Correo: " + item.CorreoPersonal, "Carrera: " + item.NombreCarrera, "Año: " + item.AnoCarreraLetras, "Ranking: " + item.Ranking, "Residencia: " + item.Residencia, "Cuarto: " + item.Cuarto, item.CampoAdicionales);
         }
 
         async void ListView_ItemTapped(object sender, ItemTappedEventArgs e)
         {
-            SeguimientoListadoItemViewModel yVM = (SeguimientoListadoItemViewModel)e.Item;
-            MainViewModel.GetInstance().SeguimientoOpciones = new HealthProfileViewModel(yVM.CodigoEstudiante, yVM.Edad, yVM.Estudiante, yVM.Ranking, yVM.CorreoPersonal);
+            SeguimientoListadoItemViewModel item = (SeguimientoListadoItemViewModel)e.Item;
+            MainViewModel.GetInstance().SeguimientoOpciones = new HealthProfileViewModel(item.CodigoEstudiante, item.Edad, item.Estudiante, item.Ranking, item.CorreoPersonal);
             await App.Navigator.PushAsync(new HealthProfilePage());
         }
 
         private async void Onmenu_Clicked(object sender, EventArgs e)
         {
             MenuItem menuItem = (MenuItem)sender;
-            SeguimientoListadoItemViewModel yVM = (SeguimientoListadoItemViewModel)menuItem.CommandParameter;
-            MainViewModel.GetInstance().SubMenuSeguimiento = new SubMenuSeguimientoEstudiantesViewModel(yVM.CodigoEstudiante,yVM.Nombre);
+            SeguimientoListadoItemViewModel item = (SeguimientoListadoItemViewModel)menuItem.CommandParameter;
+            MainViewModel.GetInstance().SubMenuSeguimiento = new SubMenuSeguimientoEstudiantesViewModel(item.CodigoEstudiante,item.Nombre);
             await App.Navigator.PushAsync(new SubMenuSeguimientoEstudiantes());
         }
     }
