@@ -87,7 +87,7 @@ namespace QuasaTia.Pages
             btn_guardar.IsEnabled = false;
             ActivityIndcator.IsVisible = true;
 
-           var POST = new PostAnotaciones
+           var anotacion = new PostAnotaciones
            {
                i_Usuario = user.UserName,
                i_Anotacion = DescripcionEntry.Text,
@@ -96,7 +96,7 @@ namespace QuasaTia.Pages
            };
 
             string controller = $"/Estudiantes/API_POST_Anotaciones";
-            Response response = await apiService.PostSinList(parameter.URLBase, "/api", controller, user.TokenType, user.AccessToken, POST);
+            Response response = await apiService.PostSinList(parameter.URLBase, "/api", controller, user.TokenType, user.AccessToken, anotacion);
 
             if (!response.IsSuccess)
             {
