@@ -68,26 +68,26 @@ namespace QuasaTia.Pages
                 });
             }
 
-            var chart2 = new BarChart() {  Entries = entries, PointMode = PointMode.Square,PointSize = 15f };
-            Chart1.Chart = chart2;
+            var chart = new BarChart() {  Entries = entries, PointMode = PointMode.Square,PointSize = 15f };
+            Chart1.Chart = chart;
         }
 
-        public void load(string valor1, string valor2, string valor3)
+        public void load(string restante, string completadas, string total)
         {
             var entries = new[]
                 {
-                new Entry(int.Parse(valor1))
+                new Entry(int.Parse(restante))
                 {
                     Color = SKColor.Parse("#C0392B"),
                     Label = "Pendientes",
-                    ValueLabel = valor1,
+                    ValueLabel = restante,
 
                 },
-                new Entry(int.Parse(valor2))
+                new Entry(int.Parse(completadas))
                 {
                     Color = SKColor.Parse("#16A085"),
                     Label = "Completados",
-                    ValueLabel = valor2,
+                    ValueLabel = completadas,
                 }
             };
 
@@ -98,16 +98,16 @@ namespace QuasaTia.Pages
         private async void OnCompletada(object sender, EventArgs e)
         {
             MenuItem mi = (MenuItem)sender;
-            ProcMatriculaItemViewModel ev = (ProcMatriculaItemViewModel)mi.CommandParameter;
-            MainViewModel.GetInstance().CPMatricula = new ListStudenProcMatriculaViewModel(ev.Codigo, "S", "");
+            ProcMatriculaItemViewModel requisito = (ProcMatriculaItemViewModel)mi.CommandParameter;
+            MainViewModel.GetInstance().CPMatricula = new ListStudenProcMatriculaViewModel(requisito.Codigo, "S", "");
             await navigationService.Navigate("PendientesCompleMatricula");
         }
 
         private async void OnPendiente(object sender, EventArgs e)
         {
             MenuItem mi = (MenuItem)sender;
-            ProcMatriculaItemViewModel ev = (ProcMatriculaItemViewModel)mi.CommandParameter;
-            MainViewModel.GetInstance().CPMatricula = new ListStudenProcMatriculaViewModel(ev.Codigo, "N", "");
+            ProcMatriculaItemViewModel requisito = (ProcMatriculaItemViewModel)mi.CommandParameter;
+            MainViewModel.GetInstance().CPMatricula = new ListStudenProcMatriculaViewModel(requisito.Codigo, "N", "");
             await navigationService.Navigate("PendientesCompleMatricula");
 
         }
