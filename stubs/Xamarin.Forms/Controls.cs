@@ -164,6 +164,7 @@ namespace Xamarin.Forms
         public static readonly BindableProperty RefreshCommandProperty = BindableProperty.Create("RefreshCommand", typeof(System.Windows.Input.ICommand), typeof(ListView));
 
         public bool HasUnevenRows { get; set; }
+        public bool IsPullToRefreshEnabled { get; set; }
         public SeparatorVisibility SeparatorVisibility { get; set; }
         public ScrollBarVisibility VerticalScrollBarVisibility { get; set; }
         public ListViewSelectionMode SelectionMode { get; set; } = ListViewSelectionMode.Single;

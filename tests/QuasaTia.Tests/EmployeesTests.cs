@@ -57,6 +57,8 @@ namespace QuasaTia.Tests
             vm.Filter = "GARCIA@";
             vm.SearchStudentCommand.Execute(null);
             Assert.True(await TestApp.Until(() => vm.LISEMPLEADOS.Count == 1));
+            await TestApp.Refrescar(vm.RefreshCommand, () => vm.IsRefreshing);
+            Assert.Equal(3, vm.LISEMPLEADOS.Count);
 
             var roles = await OpenEmployee(t, "rgarcia", r => r.RESIDENCIASZAMO.Count == 2);
             Assert.Empty(On(roles.ROLESUSER, r => r.RolAsignado, r => r.Nombre_Rol));
@@ -102,7 +104,10 @@ namespace QuasaTia.Tests
             Assert.True(await Holds(t, "UserStudents", false, ("UserName", "mlopez"), ("CodigoEstudiante", "20230003")));
             Assert.True(await Holds(t, "UserStudents", true, ("UserName", "mlopez"), ("CodigoEstudiante", "20220002")));
 
+            var inactivos = t.Store.Of("PermisoInactivos", "UserName", "mlopez").Single();
             vm = await OpenEmployee(t, "mlopez", r => r.STUDENTZAMO.Count == 1 && r.InactivosAD);
+            await TestApp.Refrescar(vm.RefreshCommand, () => vm.IsRefreshing);
+            Assert.Same(inactivos, t.Store.Of("PermisoInactivos", "UserName", "mlopez").Single());
             Assert.Equal(new[] { "Registró" }, On(vm.ROLESAREAS, r => r.RolAsignado, r => r.Descripcion_Rol));
             Assert.Equal(new[] { "Estudiantes", "Matrícula" }, On(vm.ROLESUSER, r => r.RolAsignado, r => r.Nombre_Rol));
             Assert.Equal(new[] { "E02" }, On(vm.RESIDENCIASZAMO, r => r.EdificioAsiganado, r => r.CodigoEdificio));
@@ -134,6 +139,8 @@ namespace QuasaTia.Tests
             var area = Main.RolesXArea;
             Assert.True(await TestApp.Until(() => area.ROLESAREAS1.Count == 5));
             Assert.Equal(new[] { "Estudiantes" }, On(area.ROLESAREAS1, r => r.RolAsignado, r => r.Nombre_Rol));
+            await TestApp.Refrescar(area.RefreshCommand, () => area.IsRefreshing);
+            Assert.Equal(5, area.ROLESAREAS1.Count);
 
             var raised = new List<string>();
             area.ROLESAREAS1.First(r => r.Nombre_Rol == "Fotografías").PropertyChanged += (s, e) => raised.Add(e.PropertyName);
@@ -170,6 +177,8 @@ namespace QuasaTia.Tests
             var vm = await OpenEmployee(t, "mlopez", r => r.STUDENTZAMO.Count == 1);
             var anios = await OpenCareer(t, vm, "AGR");
             Assert.Equal(new[] { "Cuarto Año" }, On(anios.ANIOSZAMO, a => a.AnioAsiganado, a => a.AnoCarreraLetras));
+            await TestApp.Refrescar(anios.RefreshCommand, () => anios.IsRefreshing);
+            Assert.Equal(4, anios.ANIOSZAMO.Count);
 
             anios.ANIOSZAMO.First(a => a.AnoCarrera == 1).AnioAsiganado = true;
             anios.ANIOSZAMO.First(a => a.AnoCarrera == 4).AnioAsiganado = false;
@@ -198,6 +207,8 @@ namespace QuasaTia.Tests
             var asig = Main.AsignaturasCarrera;
             Assert.True(await TestApp.Until(() => asig.ASIGNATURASUSER.Count == 2));
             Assert.Equal(new[] { "Fitopatología=True", "Economía Agrícola=False" }, asig.ASIGNATURASUSER.Select(a => a.Asignatura + "=" + a.AsignaturaAsignada));
+            await TestApp.Refrescar(asig.RefreshCommand, () => asig.IsRefreshing);
+            Assert.Equal(2, asig.ASIGNATURASUSER.Count);
 
             asig.ASIGNATURASUSER[1].AsignaturaAsignada = true;
             asig.ASIGNATURASUSER[0].AsignaturaAsignada = false;

@@ -39,6 +39,8 @@ namespace QuasaTia.Tests
             Assert.True(await TestApp.Until(() => vm.ProcMatriculaL.Count == 3));
             Assert.Equal(new[] { "Pago de matrícula|Total: 4|Completados: 2|Pendientes: 2", "Examen médico|Total: 4|Completados: 1|Pendientes: 3",
                 "Fotografía|Total: 4|Completados: 1|Pendientes: 3" }, vm.ProcMatriculaL.Select(r => $"{r.Requisito}|{r.PTotal}|{r.PCompletadas}|{r.PRestante}"));
+            await TestApp.Refrescar(vm.RefreshProcCommand, () => vm.IsRefreshing);
+            Assert.Equal(3, vm.ProcMatriculaL.Count);
             var chart = Field<Microcharts.Forms.ChartView>(page, "Chart1");
             Assert.Equal("Pago de matrícula=2;Examen médico=1;Fotografía=1", Resumen(await TestApp.Until(() => chart.Chart as BarChart)));
 
@@ -89,8 +91,8 @@ namespace QuasaTia.Tests
             cp.SearchStudentProcMatCommand.Execute(null);
             var carlos = await TestApp.Until(() => cp.ProcMatrPC.Count == 1 ? cp.ProcMatrPC[0] : null);
             Assert.Equal("20220002", carlos.CodigoEstudiante);
-            cp.RefreshCommand.Execute(null);
-            Assert.True(await TestApp.Until(() => cp.ProcMatrPC.Count == 2));
+            await TestApp.Refrescar(cp.RefreshCommand, () => cp.IsRefreshing);
+            Assert.Equal(2, cp.ProcMatrPC.Count);
 
             carlos.ListStudentProcMatriculaCommand.Execute(null);
             Assert.IsType<InfoStudentPage>(await TestApp.Until(() => t.Top as InfoStudentPage));
@@ -105,14 +107,17 @@ namespace QuasaTia.Tests
             Assert.Equal("20210001,20220002,20250005", await TestApp.Until(() => Codigos() == "" ? null : Codigos()));
 
             vm.FilterStudent = " fernández ";
-            vm.SearchStudentCommand.Execute(null);
-            Assert.Equal("20230003", await TestApp.Until(() => Codigos().Length == 8 ? Codigos() : null));
-            vm.RefreshCommand.Execute(null);
-            Assert.Equal("20210001,20220002,20230003,20250005", await TestApp.Until(() => vm.ListadoEstudiantes.Count == 4 ? Codigos() : null));
+            await TestApp.Refrescar(vm.SearchStudentCommand, () => vm.IsRefreshing);
+            Assert.Equal("20230003", Codigos());
+            await TestApp.Refrescar(vm.RefreshCommand, () => vm.IsRefreshing);
+            Assert.Equal("20210001,20220002,20230003,20250005", Codigos());
 
             vm.ListadoEstudiantes[1].SelectStudenttakePicture.Execute(null);
             Assert.IsType<CamaraProcesoMatricula>(await TestApp.Until(() => t.Top as CamaraProcesoMatricula));
             Assert.Equal("Carlos", Main.CamaraPM.nombre);
+            t.RefuseCalls();
+            vm.RefreshCommand.Execute(null);
+            Assert.True(await TestApp.Until(() => t.Out.ToString().Contains("[alert] Error | Authorization has been denied")));
         }
 
         [Fact]

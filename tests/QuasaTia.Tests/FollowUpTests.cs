@@ -70,6 +70,13 @@ namespace QuasaTia.Tests
             await Search(t, vm, "Carlos", 0);
             Assert.Contains("[alert] Notificación | Estudiante no encontrado", t.Out.ToString());
             Assert.Empty(vm.MyItems);
+            await Search(t, vm, "Ana & Lucía", 0);
+
+            await TestApp.Refrescar(vm.RefreshCommand, () => vm.IsRefreshing);
+            Assert.Equal(2, vm.Students.Count);
+            vm.Filter = "fernández";
+            await TestApp.Refrescar(vm.SearchStudentCommand, () => vm.IsRefreshing);
+            Assert.Equal("20230003", vm.Students.Single().CodigoEstudiante);
         }
 
         [Fact]
@@ -94,10 +101,9 @@ namespace QuasaTia.Tests
             }
 
             t.Store.Tables["SeguimientoTipos"].Add(System.Text.Json.Nodes.JsonNode.Parse("{\"NombreItem\": \"Deportes\", \"OpcionDetalle\": \"DEP\"}").AsObject());
-            Main.SeguimientoOpciones.RefreshCommandREqui.Execute(null);
-            await TestApp.Until(() => Main.SeguimientoOpciones.cardItemsProfile.Count == tipos.Count + 1);
+            await TestApp.Refrescar(Main.SeguimientoOpciones.RefreshCommandREqui, () => Main.SeguimientoOpciones.IsRefreshing);
+            Assert.Equal(tipos.Count + 1, Main.SeguimientoOpciones.cardItemsProfile.Count);
             Assert.Equal("Deportes", Main.SeguimientoOpciones.cardItemsProfile.Last().NombreItem);
-            Assert.False(Main.SeguimientoOpciones.IsRefreshing);
 
             var popups = PopupNavigation.Instance.PopupStack.Count;
             Main.SeguimientoOpciones.cardItemsProfile.Single(c => c.OpcionDetalle == "BEC").SelectTipoSeguimientoCommand.Execute(null);
@@ -149,6 +155,8 @@ namespace QuasaTia.Tests
             Assert.Equal("Lucía Fernández Soto", menu.nombre);
             Assert.Equal(new[] { "CalProm17|Calculadora|Promedio deseado|20230003", "HistAca17|Historial|Promedios por periodo|20230003" },
                 menu.MenuOpc.Select(m => $"{m.Codigo}|{m.DisplayName}|{m.SplitInfo}|{m.CodigoEstudiante}"));
+            await TestApp.Refrescar(menu.RefreshCommand, () => menu.IsRefreshing);
+            Assert.Equal(2, menu.MenuOpc.Count);
 
             menu.MenuOpc[1].SelectOpcionCommand.Execute(null);
             await TestApp.Until(() => t.Top as HistorialSeguimientoPage);

@@ -89,6 +89,8 @@ namespace QuasaTia.Tests
             var home = await Home(t, 3);
             Assert.Equal(new[] { "Est1", "Segui17", "Sal1" }, home.MenuOpc.Select(o => o.Codigo));
             Assert.Equal(("Salir", "Cerrar sesión", "salir.png"), (home.MenuOpc[2].DisplayName, home.MenuOpc[2].SplitInfo, home.MenuOpc[2].Logo));
+            await TestApp.Refrescar(home.RefreshCommand, () => home.IsRefreshing);
+            Assert.Equal(3, home.MenuOpc.Count);
             home.MenuOpc[0].SelectOpcionCommand.Execute(null);
             Assert.NotNull(await TestApp.Until(() => t.Top as SelectStudentPage));
             Assert.NotNull(Main.SelectStudent);

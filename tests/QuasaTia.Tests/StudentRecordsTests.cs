@@ -48,6 +48,12 @@ namespace QuasaTia.Tests
             Assert.Equal("No hay Clases Matrículadas.", vacio.NotAsignatura);
             Assert.Equal("No hay modulos matrículados.", vacio.NotModulo);
             Assert.True(vacio.IsVisibleAsiganatura && vacio.IsVisible);
+            var clase = t.Store.Tables["Matricula"].First(r => r["TipoActividad"].ToString() == "Asignatura").DeepClone().AsObject();
+            clase["CodigoEstudiante"] = "20250005";
+            t.Store.Tables["Matricula"].Add(clase);
+            await TestApp.Refrescar(vacio.RefreshCommand, () => vacio.IsRefreshing);
+            Assert.Single(vacio.CLASES);
+            Assert.True(!vacio.IsVisibleAsiganatura && vacio.IsVisible);
         }
 
         [Fact]
@@ -69,6 +75,8 @@ namespace QuasaTia.Tests
             Assert.Equal(new[] { "Examen oral de cultivos", "Informe escrito de cosecha" }, m.EVAESTRATEGIA.Select(e => e.Descripcion));
             Assert.Equal(("Módulo de Producción Vegetal", " 36.63", " 24.68", " 61.31"), (m.Asignatura, m.TotalTrabRutinario, m.TotalEvaOralEsc, m.NotaTotal));
             Assert.True(m.IsVisibleResumen);
+            await TestApp.Refrescar(m.RefreshCommand, () => m.IsRefreshing);
+            Assert.Equal(3, m.DETALLECALIFICAION_TRA_RUT.Count);
             m.DETALLECALIFICAION_TRA_RUT[0].HISTORIAListcommand.Execute(null);
             m.EVAESTRATEGIA[1].EvaLuacionOE.Execute(null);
             Assert.Contains("[alert] 07/09/2026 | N1 - HS: 90\nN2 - HE: 85", t.Out.ToString());
@@ -107,6 +115,8 @@ namespace QuasaTia.Tests
             Assert.Equal(new[] { "C002", "C001" }, vm.CONSULTA.Select(c => c.cns_codigo));
             Assert.Equal(("2", "1"), (vm.TOTALCONSULTAS, vm.TOTALINCAPACIDAD));
             Assert.Equal("Reposo y vendaje", vm.INCAPACIDAD2.Single().rep_indicado_por_medico);
+            await TestApp.Refrescar(vm.RefreshCommand, () => vm.IsRefreshing);
+            Assert.Equal(2, vm.CONSULTA.Count);
 
             var sinIncapacidad = await Abrir(t, "20220002", "Clin1", () => Main.ClinicaStudent);
             await TestApp.Until(() => sinIncapacidad.NotIncapacidad);
@@ -135,9 +145,12 @@ namespace QuasaTia.Tests
             await TestApp.Until(() => vm.NotIPermisos);
             Assert.Empty(vm.PERMISOS);
             Assert.True(vm.IsVisiblePermiso);
+            await TestApp.Refrescar(vm.RefreshCommand, () => vm.IsRefreshing);
+            Assert.Equal(2, vm.PERMISOS.Count);
+            Assert.False(vm.IsVisiblePermiso);
             vm.Periodo = 2;
-            vm.FilterCommand.Execute(null);
-            await TestApp.Until(() => vm.PERMISOS.Count == 2);
+            await TestApp.Refrescar(vm.FilterCommand, () => vm.IsRefreshing);
+            Assert.Equal(2, vm.PERMISOS.Count);
             vm.FilterCommand.Execute(null);
             await Task.Delay(300);
             Assert.Equal(2, vm.Periodo);
@@ -176,8 +189,8 @@ namespace QuasaTia.Tests
             Assert.Equal("Giant", sinPc.BICICLETA1.Single().Marca);
 
             t.Store.Tables["Computadoras"].Add(System.Text.Json.Nodes.JsonNode.Parse("{\"CodigoEstudiante\": \"20230003\", \"ServiceTag\": \"X1\"}").AsObject());
-            sinPc.RefreshCommand.Execute(null);
-            await TestApp.Until(() => sinPc.COMPU.Count > 0);
+            await TestApp.Refrescar(sinPc.RefreshCommand, () => sinPc.IsRefreshing);
+            Assert.Single(sinPc.COMPU);
             Assert.Null(sinPc.NotPc);
         }
 
@@ -192,6 +205,8 @@ namespace QuasaTia.Tests
             Assert.Equal((" 2000.00 $", " 9000.00 $", " 7500.00 $"), (vm.Total_Estu, vm.Debitos, vm.Creditos));
             Assert.Equal(Filas(t, "EstadoCuenta", "20210001", "est_carne").Length, vm.EstadoCuentaDetalle.Count);
             Assert.Equal(new[] { 2026, 2025 }, vm.CARGOBECA.Select(c => (int)c.Ano));
+            await TestApp.Refrescar(vm.RefreshCommand, () => vm.IsRefreshing);
+            Assert.Equal(2, vm.CARGOBECA.Count);
 
             var sinBeca = await Abrir(t, "20220002", "dola1", () => Main.CargosBecas);
             await TestApp.Until(() => sinBeca.IsVisible);

@@ -64,8 +64,8 @@ namespace QuasaTia.Tests
             vm.SearchStudentCommand.Execute(null);
             await TestApp.Until(() => t.Out.ToString().Contains("[alert] Notificación | Estudiante no encontrado"));
             Assert.Empty(vm.Students);
-            vm.RefreshCommand.Execute(null);
-            await TestApp.Until(() => vm.Students.Count == 5);
+            await TestApp.Refrescar(vm.RefreshCommand, () => vm.IsRefreshing);
+            Assert.Equal(5, vm.Students.Count);
         }
 
         [Fact]
@@ -90,6 +90,8 @@ namespace QuasaTia.Tests
             var falt = d.MenuOpc[2];
             Assert.Equal(("Faltas", "Ausencias registradas", "20210001", "Ana María Rodríguez Paz"), (falt.DisplayName, falt.SplitInfo, falt.CodigoEstudiante, falt.FullName));
             Assert.EndsWith("/20210001.jpg", d.IMAGE);
+            await TestApp.Refrescar(d.RefreshCommand, () => d.IsRefreshing);
+            Assert.Equal(9, d.MenuOpc.Count);
             var page = (MenuDatosEstudiantes)t.Top;
             page.FindByName<Label>("email").Text = d.CorreoPersonal;
             typeof(MenuDatosEstudiantes).GetMethod("TapGestureRecognizer_Tapped", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, EventArgs.Empty });
@@ -128,6 +130,8 @@ namespace QuasaTia.Tests
                 Assert.Equal(new[] { "Pago de matrícula", "Examen médico", "Fotografía" }, info.Requisit.Select(r => r.RequisitoMatricula));
                 Assert.Equal(new[] { "P", "E", "F" }, info.Requisit.Select(r => r.PrimeraLetra));
                 Assert.Equal(estados, info.Requisit.Select(r => r.Estado));
+                await TestApp.Refrescar(info.RefreshCommandREqui, () => info.IsRefreshing);
+                Assert.Equal(3, info.Requisit.Count);
                 await t.Top.Navigation.PopToRootAsync();
                 vm = await Buscar(t);
             }
@@ -156,6 +160,8 @@ namespace QuasaTia.Tests
             Assert.Equal(("1", "1", "1", "1"), (f.FALTATOTALES, f.FALTANOACTUAL, f.FALTAPERIODOACTUAL, f.FaltaPendienteAprobar));
             Assert.Equal(new[] { (2026, 1) }, f.FALTARESUMEN.Select(r => ((int)r.Ano, (int)r.TotalAno)));
             Assert.Equal("Llegada tarde", f.FALTA.Single().Descripcion);
+            await TestApp.Refrescar(f.RefreshCommand, () => f.IsRefreshing);
+            Assert.Single(f.FALTA);
             Assert.Equal("Falta injustificada", f.FALTAPROVAR.Single().DescripcionTipoAccion);
 
             await t.Top.Navigation.PopAsync();
@@ -197,6 +203,12 @@ namespace QuasaTia.Tests
             Assert.Equal(("5", "0"), (h.RANKING, h.CantidadPeriodos));
             Assert.True(h.IsvisibleProm);
             Assert.Empty(h.HISTORIAL);
+            var nota = t.Store.Tables["Historial"][0].DeepClone().AsObject();
+            nota["CodigoEstudiante"] = "20250005";
+            t.Store.Tables["Historial"].Add(nota);
+            await TestApp.Refrescar(h.RefreshCommand, () => h.IsRefreshing);
+            Assert.Single(h.HISTORIAL);
+            Assert.False(h.IsvisibleProm || h.IsvisibleClase);
         }
     }
 }

@@ -72,6 +72,14 @@ namespace QuasaTia.Tests
             }
         }
 
+        // Pulls the list down: the indicator stays on until the reload has ended.
+        public static async Task Refrescar(System.Windows.Input.ICommand refresh, Func<bool> refreshing)
+        {
+            refresh.Execute(null);
+            Xunit.Assert.True(refreshing());
+            await Until(() => !refreshing());
+        }
+
         public async ValueTask DisposeAsync()
         {
             await Api.StopAsync();

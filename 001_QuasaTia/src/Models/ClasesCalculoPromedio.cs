@@ -28,7 +28,7 @@ namespace QuasaTia.Models
             set
             {
                 total = value;
-                RaisePropertyChanged(nameof(Total));
+                RaisePropertyChanged(nameof(iTotal));
             }
         }
         public decimal? Nota
@@ -59,7 +59,7 @@ namespace QuasaTia.Models
             {
                 codigoActividadAcademica = value;
 
-                RaisePropertyChanged(nameof(CodigoActividadAcademica));
+                RaisePropertyChanged(nameof(iCodigoActividadAcademica));
             }
         }
         public string iDescripcionActividad
@@ -70,7 +70,7 @@ namespace QuasaTia.Models
             {
                 descripcionActividad = value;
 
-                RaisePropertyChanged(nameof(DescripcionActividad));
+                RaisePropertyChanged(nameof(iDescripcionActividad));
             }
         }
 

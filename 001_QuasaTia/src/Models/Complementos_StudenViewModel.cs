@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
+using System.Threading.Tasks;
 using QuasaTia.Data;
 using QuasaTia.Services;
 using QuasaTia.ViewModels;
@@ -96,7 +97,7 @@ namespace QuasaTia.Models
             LoadComplementos();
         }
 
-        private async void LoadComplementos()
+        private async Task LoadComplementos()
         {
             IsvisibleConex = false;
             if (!CrossConnectivity.Current.IsConnected)
@@ -147,10 +148,10 @@ namespace QuasaTia.Models
             }
         }
 
-        public void Refresh()
+        public async void Refresh()
         {
             IsRefreshing = true;
-            LoadComplementos();
+            await LoadComplementos();
             IsRefreshing = false;
         }
     }

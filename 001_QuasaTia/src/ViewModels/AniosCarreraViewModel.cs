@@ -9,6 +9,7 @@ using QuasaTia.Data;
 using QuasaTia.Classes;
 using GalaSoft.MvvmLight.Command;
 using System.ComponentModel;
+using System.Threading.Tasks;
 
 namespace QuasaTia.ViewModels
 {
@@ -60,7 +61,7 @@ namespace QuasaTia.ViewModels
             LoadAniosCarrera();
 
         }
-        private async void LoadAniosCarrera()
+        private async Task LoadAniosCarrera()
         {
             if (!CrossConnectivity.Current.IsConnected)
             {
@@ -119,10 +120,10 @@ namespace QuasaTia.ViewModels
             }
         }
 
-        public void Refresh()
+        public async void Refresh()
         {
             this.IsRefreshing = true;
-            LoadAniosCarrera();
+            await LoadAniosCarrera();
             this.IsRefreshing = false;
         }
 

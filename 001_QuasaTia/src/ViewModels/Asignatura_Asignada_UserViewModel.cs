@@ -6,6 +6,7 @@ using QuasaTia.Services;
 using System.Collections.ObjectModel;
 using Plugin.Connectivity;
 using System.Linq;
+using System.Threading.Tasks;
 using QuasaTia.Data;
 using QuasaTia.Classes;
 using GalaSoft.MvvmLight.Command;
@@ -60,7 +61,7 @@ namespace QuasaTia.ViewModels
             LoadAsignaturaCarrera();
 
         }
-        private async void LoadAsignaturaCarrera()
+        private async Task LoadAsignaturaCarrera()
         {
             if (!CrossConnectivity.Current.IsConnected)
             {
@@ -115,10 +116,10 @@ namespace QuasaTia.ViewModels
             }
         }
 
-        public void Refresh()
+        public async void Refresh()
         {
             this.IsRefreshing = true;
-            LoadAsignaturaCarrera();
+            await LoadAsignaturaCarrera();
             this.IsRefreshing = false;
         }
 

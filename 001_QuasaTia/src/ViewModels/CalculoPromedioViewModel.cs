@@ -206,9 +206,9 @@ namespace QuasaTia.ViewModels
 
             PromGlobal Prom = (QuasaTia.Classes.PromGlobal)responseGlobal.Result;
 
-            this.CreditoAcumulado = Prom.CreditoAcumulado;
-            this.CreditoActual = Prom.CreditoActual;
-            this.NotaAcumulada = Prom.NotaAcumulada;
+            this.CreditoAcumulado = Prom.CreditoAcumulado ?? 0;
+            this.CreditoActual = Prom.CreditoActual ?? 0;
+            this.NotaAcumulada = Prom.NotaAcumulada ?? 0;
 
             //Logica
             PromGlobalDeseado = 80;
@@ -247,6 +247,7 @@ namespace QuasaTia.ViewModels
             {
                 await dialogService.ShowMessage("Error", "Revisa tú conexión a Internet.");
                 IsIndicator = false;
+                IsVisibleLoading = false;
                 return;
             }
 
@@ -260,6 +261,7 @@ namespace QuasaTia.ViewModels
             {
                 await dialogService.ShowMessage("Error", response.Message);
                 IsIndicator = false;
+                IsVisibleLoading = false;
                 return;
             }
 

@@ -6,6 +6,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using QuasaTia.Data;
 using QuasaTia.Models;
@@ -78,7 +79,7 @@ namespace QuasaTia.ViewModels
                 if (NombreF != value)
                 {
                     NombreF = value;
-                    OnPropertyChanged("NombreF");
+                    OnPropertyChanged("NOMBREFULL");
                 }
             }
         }
@@ -201,7 +202,7 @@ namespace QuasaTia.ViewModels
         //****************************
         //PETICION LOAD CARGOS BECAS 
         //****************************
-        private async void LoadCargosBecas()
+        private async Task LoadCargosBecas()
         {
             IsIndicator = true;
 
@@ -354,10 +355,10 @@ namespace QuasaTia.ViewModels
             }
         }
 
-        public void Refresh()
+        public async void Refresh()
         {
             IsRefreshing = true;
-            LoadCargosBecas();
+            await LoadCargosBecas();
             IsRefreshing = false;
         }
 

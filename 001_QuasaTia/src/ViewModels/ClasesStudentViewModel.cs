@@ -7,6 +7,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Input;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using QuasaTia.Data;
 using QuasaTia.Models;
@@ -217,9 +218,11 @@ namespace QuasaTia.ViewModels
         //****************************
         //PETICION LOAD CLASES ESTUDIANTE 
         //****************************
-        private async void LoadClases()
+        private async Task LoadClases()
         {
             IsvisibleConex = false;
+            IsVisibleAsiganatura = false;
+            IsVisible = false;
 
             IsIndicator = true;
 
@@ -347,10 +350,10 @@ namespace QuasaTia.ViewModels
             }
         }
 
-        public void Refresh()
+        public async void Refresh()
         {
             IsRefreshing = true;
-            LoadClases();
+            await LoadClases();
             IsRefreshing = false;
         }
     }

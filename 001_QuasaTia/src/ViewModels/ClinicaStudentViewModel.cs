@@ -12,6 +12,7 @@ using System.Linq;
 using QuasaTia.Views;
 using System.Drawing;
 using System.Collections.ObjectModel;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 
 namespace QuasaTia.ViewModels
@@ -181,7 +182,7 @@ namespace QuasaTia.ViewModels
                 PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
 
-        private async void LOADCLINICA()
+        private async Task LOADCLINICA()
         {
             IsvisibleConex = false;
             //validacion de internet
@@ -292,11 +293,11 @@ namespace QuasaTia.ViewModels
             }
         }
 
-        public void Refresh()
+        public async void Refresh()
         {
             IsRefreshing = true;
 
-            LOADCLINICA();
+            await LOADCLINICA();
 
             IsRefreshing = false;
         }

@@ -13,6 +13,7 @@ using QuasaTia.Views;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 using System.Collections.ObjectModel;
+using System.Threading.Tasks;
 
 namespace QuasaTia.ViewModels
 {
@@ -55,7 +56,7 @@ namespace QuasaTia.ViewModels
             }
         }
         public ObservableCollection<MenuDatosEstudiantesItemViewModelList> MenuOpc { get; set; }
-        private async void LoadAccesos()
+        private async Task LoadAccesos()
         {
             //Validación para la conexión a internet
             if (!CrossConnectivity.Current.IsConnected)
@@ -93,12 +94,12 @@ namespace QuasaTia.ViewModels
         private void ReloadMenu(List<MenuOpciones> result)
         {
             this.MenuOpc.Clear();
+            Random random = new Random();
             foreach (var opciones in result)
             {
                 opcion = opciones.DisplayName;
                 var Display = opcion.Split('/');
 
-                Random random = new Random();
                 System.Drawing.Color randomColor = System.Drawing.Color.FromArgb(random.Next(255), random.Next(255), random.Next(255));
 
                 this.MenuOpc.Add(new MenuDatosEstudiantesItemViewModelList
@@ -125,11 +126,11 @@ namespace QuasaTia.ViewModels
             }
         }
 
-        public void Refresh()
+        public async void Refresh()
         {
             this.IsRefreshing = true;
 
-            this.LoadAccesos();
+            await this.LoadAccesos();
 
             this.IsRefreshing = false;
         }

@@ -10,6 +10,7 @@ namespace QuasaTia.ViewModels
     using QuasaTia.Services;
     using QuasaTia.Data;
     using System.Linq;
+    using System.Threading.Tasks;
     using Plugin.Connectivity;
     using QuasaTia.Classes;
 
@@ -294,7 +295,7 @@ namespace QuasaTia.ViewModels
 
         #region Methods
 
-        private async void LoadFaltas()
+        private async Task LoadFaltas()
         {
 
             IsvisibleConex = false;
@@ -370,6 +371,7 @@ namespace QuasaTia.ViewModels
             if (!response20.IsSuccess)
             {
                 await this.dialogService.ShowMessage("Error", response20.Message);
+                IsIndicator = false;
 
                 return;
             }
@@ -538,11 +540,11 @@ namespace QuasaTia.ViewModels
             }
         }
 
-        public void Refresh()
+        public async void Refresh()
         {
             this.IsRefreshing = true;
 
-            LoadFaltas();
+            await LoadFaltas();
 
             this.IsRefreshing = false;
         }

@@ -208,6 +208,7 @@ namespace QuasaTia.ViewModels
             {
                 await this.dialogService.ShowMessage("No camera", " :( No camera avaliable");
                 this.IsVisibleFoto = false;
+                return;
             }
 
             file = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions()

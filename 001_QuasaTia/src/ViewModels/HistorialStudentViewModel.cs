@@ -11,6 +11,7 @@ using QuasaTia.Data;
 using QuasaTia.Models;
 using QuasaTia.Services;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 
 namespace QuasaTia.ViewModels
@@ -223,9 +224,11 @@ namespace QuasaTia.ViewModels
         #endregion
 
         #region Functions
-        private async void LoadHistorial()
+        private async Task LoadHistorial()
         {
             this.IsvisibleConex = false;
+            this.IsvisibleProm = false;
+            this.IsvisibleClase = false;
             if (!CrossConnectivity.Current.IsConnected)
             {
                 await this.dialogService.ShowMessage("Error", "Revisa tú conexión a Internet.");
@@ -353,10 +356,10 @@ namespace QuasaTia.ViewModels
 
         #region RefreshCommand
         public ICommand RefreshCommand => new RelayCommand(Refresh);
-        public void Refresh()
+        public async void Refresh()
         {
             this.IsRefreshing = true;
-            LoadHistorial();
+            await LoadHistorial();
             this.IsRefreshing = false;
         }
         #endregion

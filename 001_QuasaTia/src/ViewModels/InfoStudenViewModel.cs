@@ -11,6 +11,7 @@ using QuasaTia.Data;
 using QuasaTia.Models;
 using QuasaTia.Services;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 
 
 namespace QuasaTia.ViewModels
@@ -95,7 +96,7 @@ namespace QuasaTia.ViewModels
             loadRequisitos();
         }
 
-        private async void loadRequisitos()
+        private async Task loadRequisitos()
         {
 
             if (!CrossConnectivity.Current.IsConnected)
@@ -149,10 +150,10 @@ namespace QuasaTia.ViewModels
         }
 
         public ICommand RefreshCommandREqui => new RelayCommand(Refresh);
-        public void Refresh()
+        public async void Refresh()
         {
             this.IsRefreshing = true;
-            this.loadRequisitos();
+            await this.loadRequisitos();
             this.IsRefreshing = false;
         }
     }

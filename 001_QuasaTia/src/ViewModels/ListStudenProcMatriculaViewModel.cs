@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
+using System.Threading.Tasks;
 using GalaSoft.MvvmLight.Command;
 using Plugin.Connectivity;
 using QuasaTia.Classes;
@@ -55,7 +56,7 @@ namespace QuasaTia.ViewModels
                 }
             }
         }
-        private async void LoadStudents(int codigo, string estado, string filtro)
+        private async Task LoadStudents(int codigo, string estado, string filtro)
         {
             if (!CrossConnectivity.Current.IsConnected)
             {
@@ -98,7 +99,7 @@ namespace QuasaTia.ViewModels
             }
             var user = DataSQLite.Instancia.GetAllUser().FirstOrDefault();
             var parameter = DataSQLite.Instancia.GetAllParam().FirstOrDefault();
-            string controller = string.Format("/ProcMatricula/GetSP_CompletadosPendientesProcMatriculas?id={0}&estado={1}&filtro={2}", codigo, estado, filtro);
+            string controller = string.Format("/ProcMatricula/GetSP_CompletadosPendientesProcMatriculas?id={0}&estado={1}&filtro={2}", codigo, estado, System.Net.WebUtility.UrlEncode(filtro));
             Response response = await apiService.Get<ProcMatriculaCompletadosPendientes>(parameter.URLBase, "/api", controller, user.TokenType, user.AccessToken);
             if (!response.IsSuccess)
             {
@@ -113,10 +114,10 @@ namespace QuasaTia.ViewModels
             get { return new RelayCommand(Refresh); }
         }
 
-        public void Refresh()
+        public async void Refresh()
         {
             IsRefreshing = true;
-            LoadStudents(codigo,estado,filtro);
+            await LoadStudents(codigo,estado,filtro);
             IsRefreshing = false;
         }
         public ICommand SearchStudentProcMatCommand

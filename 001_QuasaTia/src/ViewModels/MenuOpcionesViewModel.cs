@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
+using System.Threading.Tasks;
 using GalaSoft.MvvmLight.Command;
 using Plugin.Connectivity;
 using QuasaTia.Classes;
@@ -69,7 +70,7 @@ namespace QuasaTia.ViewModels
             MenuOpc = new ObservableCollection<MenuOpcionesItemViewModel>();
             LoadAccesos();
         } 
-        private async void LoadAccesos()
+        private async Task LoadAccesos()
         {
 
             if (!CrossConnectivity.Current.IsConnected)
@@ -117,10 +118,10 @@ namespace QuasaTia.ViewModels
             get { return new RelayCommand(Refresh); }
         }
 
-        public void Refresh()
+        public async void Refresh()
         {
             IsRefreshing = true;
-            LoadAccesos();
+            await LoadAccesos();
             IsRefreshing = false;
         }
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
+using System.Threading.Tasks;
 using QuasaTia.Data;
 using QuasaTia.Models;
 using QuasaTia.Services;
@@ -185,7 +186,7 @@ namespace QuasaTia.ViewModels
             LoadModulo();
         }
 
-        private async void LoadModulo()
+        private async Task LoadModulo()
         {
             IsvisibleConex = false;
             IsIndicator = true;
@@ -287,10 +288,10 @@ namespace QuasaTia.ViewModels
             }
         }
 
-        public void Refresh()
+        public async void Refresh()
         {
             IsRefreshing = true;
-            LoadModulo();
+            await LoadModulo();
             IsRefreshing = false;
         }
     }

@@ -6,6 +6,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
+using System.Threading.Tasks;
 using QuasaTia.Data;
 using QuasaTia.Models;
 using QuasaTia.Services;
@@ -142,7 +143,7 @@ namespace QuasaTia.ViewModels
         }
 
 
-        private async void LoadPermisos()
+        private async Task LoadPermisos()
         {
 
             if (!CrossConnectivity.Current.IsConnected)
@@ -171,6 +172,7 @@ namespace QuasaTia.ViewModels
                 return;
             }
 
+            IsVisiblePermiso = false;
             ReloadPermisos((List<Permisos_Student>)response.Result);
 
             if (PERMISOS.Count == 0)
@@ -181,7 +183,7 @@ namespace QuasaTia.ViewModels
         }
 
 
-        private async void LoadFiltroPermisos(string anio, string periodo)
+        private async Task LoadFiltroPermisos(string anio, string periodo)
         {
 
             if (!CrossConnectivity.Current.IsConnected)
@@ -248,10 +250,10 @@ namespace QuasaTia.ViewModels
             }
         }
 
-        public void Refresh()
+        public async void Refresh()
         {
             IsRefreshing = true;
-            LoadPermisos();
+            await LoadPermisos();
             IsRefreshing = false;
         }
 
@@ -267,11 +269,11 @@ namespace QuasaTia.ViewModels
             }
         }
 
-        public void Filter()
+        public async void Filter()
         {
             
             IsRefreshing = true;
-            LoadFiltroPermisos(Anio.ToString(), (Periodo + 1).ToString());
+            await LoadFiltroPermisos(Anio.ToString(), (Periodo + 1).ToString());
             IsRefreshing = false;
 
         }

@@ -9,6 +9,7 @@ using QuasaTia.Services;
 using System.Collections.ObjectModel;
 using GalaSoft.MvvmLight.Command;
 using System.Windows.Input;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 
 namespace QuasaTia.ViewModels
@@ -160,7 +161,7 @@ namespace QuasaTia.ViewModels
 
         #region Methods
 
-        private async void LoadProcMatricula()
+        private async Task LoadProcMatricula()
         {
             if (!CrossConnectivity.Current.IsConnected)
             {
@@ -219,10 +220,10 @@ namespace QuasaTia.ViewModels
             }
         }
 
-        public void Refresh()
+        public async void Refresh()
         {
             IsRefreshing = true;
-            LoadProcMatricula();
+            await LoadProcMatricula();
             IsRefreshing = false;
         }
 

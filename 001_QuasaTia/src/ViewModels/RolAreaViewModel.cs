@@ -10,6 +10,7 @@ using QuasaTia.Models;
 using System.Collections.Generic;
 using QuasaTia.Data;
 using System.Collections.ObjectModel;
+using System.Threading.Tasks;
 
 namespace QuasaTia.ViewModels
 {
@@ -53,7 +54,7 @@ namespace QuasaTia.ViewModels
             this.LoadRoles();
         }
 
-        private async void LoadRoles()
+        private async Task LoadRoles()
         {
             if (!CrossConnectivity.Current.IsConnected)
             {
@@ -130,10 +131,10 @@ namespace QuasaTia.ViewModels
         }
 
        
-        public void Refresh()
+        public async void Refresh()
         {
             this.IsRefreshing = true;
-            this.LoadRoles();
+            await this.LoadRoles();
             this.IsRefreshing = false;
         }
 

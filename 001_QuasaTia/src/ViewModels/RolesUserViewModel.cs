@@ -16,6 +16,7 @@ using System.Collections.ObjectModel;
 using Syncfusion.XForms.ComboBox;
 using Newtonsoft.Json;
 using System.Net.NetworkInformation;
+using System.Threading.Tasks;
 
 namespace QuasaTia.ViewModels
 {
@@ -171,7 +172,7 @@ namespace QuasaTia.ViewModels
 
         #endregion
 
-        private async void LoadRolesAreas()
+        private async Task LoadRolesAreas()
         {
             if (!CrossConnectivity.Current.IsConnected)
             {
@@ -244,7 +245,8 @@ namespace QuasaTia.ViewModels
             {
                 AD = false;
             }
-            InactivosAD = AD;
+            this.inactivosAD = AD;
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(InactivosAD)));
 
             var urlCarreras = $"/Seguridad/GetSP_CarrerasSelbenia";
 
@@ -388,10 +390,10 @@ namespace QuasaTia.ViewModels
         }
 
        
-        public void Refresh()
+        public async void Refresh()
         {
             this.IsRefreshing = true;
-            this.LoadRolesAreas();
+            await this.LoadRolesAreas();
             this.IsRefreshing = false;
         }
 
@@ -432,7 +434,7 @@ namespace QuasaTia.ViewModels
             User User_local = DataSQLite.Instancia.GetAllUser().FirstOrDefault();
             Parameter Parameter_local = DataSQLite.Instancia.GetAllParam().FirstOrDefault();
 
-            var url = $"/Seguridad/GetSp_EstudianteAsigando?username={this.userName}&filtro={fitroStudent}&condicion=1";
+            var url = $"/Seguridad/GetSp_EstudianteAsigando?username={this.userName}&filtro={System.Net.WebUtility.UrlEncode(fitroStudent)}&condicion=1";
 
             var response = await this.apiService.Get<Student>(
                 Parameter_local.URLBase,

@@ -72,7 +72,7 @@ namespace QuasaTia.ViewModels
 		#endregion
 
 		#region Methods
-		private async void LoadUsuarios()
+		private async Task LoadUsuarios()
 		{
 			if (!CrossConnectivity.Current.IsConnected)
 			{
@@ -148,10 +148,10 @@ namespace QuasaTia.ViewModels
 			}
 		}
 
-		public void Refresh()
+		public async void Refresh()
 		{
 			IsRefreshing = true;
-			LoadUsuarios();
+			await LoadUsuarios();
 
 			IsRefreshing = false;
 		}
@@ -169,7 +169,7 @@ namespace QuasaTia.ViewModels
 
 			var user = DataSQLite.Instancia.GetAllUser().FirstOrDefault();
 			var param = DataSQLite.Instancia.GetAllParam().FirstOrDefault();
-			var controller = $"/Seguridad/GetSP_Filtro_Usuario?filtro={filtroEmpl}";
+			var controller = $"/Seguridad/GetSP_Filtro_Usuario?filtro={System.Net.WebUtility.UrlEncode(filtroEmpl)}";
 			var response = await apiService.Get<Seguridad_Empleado>(
 				param.URLBase,
 				"/api",

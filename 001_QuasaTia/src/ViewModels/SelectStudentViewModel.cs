@@ -66,7 +66,7 @@ namespace QuasaTia.ViewModels
 			IsRefreshing = true;
 			var user = DataSQLite.Instancia.GetAllUser().FirstOrDefault();
 			var param = DataSQLite.Instancia.GetAllParam().FirstOrDefault();
-			var controller = $"/Estudiantes/{fitroStudent}?username={user.UserName}&condicion=1";
+			var controller = $"/Estudiantes/{Uri.EscapeDataString(fitroStudent)}?username={user.UserName}&condicion=1";
 			var response = await apiService.Get<Student>(
 				param.URLBase,
 				"/api",
@@ -94,7 +94,7 @@ namespace QuasaTia.ViewModels
 			IsRefreshing = false;
 		}
 
-		private async void LoadStudentsALL()
+		private async Task LoadStudentsALL()
 		{
 			if (!CrossConnectivity.Current.IsConnected)
 			{
@@ -233,10 +233,10 @@ namespace QuasaTia.ViewModels
 			}
 		}
 
-		public void Refresh()
+		public async void Refresh()
 		{
 			IsRefreshing = true;
-			LoadStudentsALL();
+			await LoadStudentsALL();
 			IsRefreshing = false;
 		}
 

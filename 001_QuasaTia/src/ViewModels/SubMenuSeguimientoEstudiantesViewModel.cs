@@ -7,6 +7,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using QuasaTia.Classes;
 using QuasaTia.Data;
@@ -92,7 +93,7 @@ namespace QuasaTia.ViewModels
 		}
 		#endregion
 
-		private async void LoadAccesos()
+		private async Task LoadAccesos()
 		{
 			if (!CrossConnectivity.Current.IsConnected)
 			{
@@ -158,10 +159,10 @@ namespace QuasaTia.ViewModels
 			}
 		}
 
-		public void Refresh()
+		public async void Refresh()
 		{
 			IsRefreshing = true;
-			LoadAccesos();
+			await LoadAccesos();
 
 			IsRefreshing = false;
 		}

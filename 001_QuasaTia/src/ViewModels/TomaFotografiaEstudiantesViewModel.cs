@@ -7,6 +7,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using QuasaTia.Classes;
 using QuasaTia.Data;
@@ -64,7 +65,7 @@ namespace QuasaTia.ViewModels
         #endregion
 
         #region Metodos
-        private async void LoadListadoEstudiantes(string filtro, string opcion)
+        private async Task LoadListadoEstudiantes(string filtro, string opcion)
 		{
 			if (!CrossConnectivity.Current.IsConnected)
 			{
@@ -74,7 +75,7 @@ namespace QuasaTia.ViewModels
 
 			var user = DataSQLite.Instancia.GetAllUser().FirstOrDefault();
 			var param = DataSQLite.Instancia.GetAllParam().FirstOrDefault();
-			var controller = $"/ImagesEst/GetPA_ListadoEstudiantesTomaPic?opcion={opcion}&filtro={filtro}";
+			var controller = $"/ImagesEst/GetPA_ListadoEstudiantesTomaPic?opcion={opcion}&filtro={System.Net.WebUtility.UrlEncode(filtro)}";
 			var response = await apiService.Get<ListadoEstudiantesFoto>(
 				param.URLBase,
 				"/api",
@@ -83,7 +84,10 @@ namespace QuasaTia.ViewModels
 				user.AccessToken);
 
 			if (!response.IsSuccess)
+			{
+				await dialogService.ShowMessage("Error", response.Message);
 				return;
+			}
 			var estudiantes = (List<ListadoEstudiantesFoto>)response.Result;
 			ReloadListado(estudiantes);
 		}
@@ -113,11 +117,11 @@ namespace QuasaTia.ViewModels
 			}
 		}
 
-		public void Refresh()
+		public async void Refresh()
 		{
 			IsRefreshing = true;
 
-			LoadListadoEstudiantes(("") ,"1");
+			await LoadListadoEstudiantes(("") ,"1");
 
 			IsRefreshing = false;
 		}
@@ -130,11 +134,11 @@ namespace QuasaTia.ViewModels
 			}
 		}
 
-		public void SearchStudent()
+		public async void SearchStudent()
 		{
 			IsRefreshing = true;
 
-			LoadListadoEstudiantes((FilterStudent ?? string.Empty).Trim(),"2");
+			await LoadListadoEstudiantes((FilterStudent ?? string.Empty).Trim(),"2");
 
 			IsRefreshing = false;
 		}

@@ -9,6 +9,7 @@ using Xamarin.Forms.Internals;
 using QuasaTia.Classes;
 using System;
 using System.Windows.Input;
+using System.Threading.Tasks;
 using GalaSoft.MvvmLight.Command;
 
 namespace QuasaTia.ViewModels.ProfileUsers
@@ -113,7 +114,7 @@ namespace QuasaTia.ViewModels.ProfileUsers
         }
         #endregion
 
-        private async void LoadtipoSeguimiento()
+        private async Task LoadtipoSeguimiento()
         {
             var user = DataSQLite.Instancia.GetAllUser().FirstOrDefault();
             var parametros = DataSQLite.Instancia.GetAllParam().FirstOrDefault();
@@ -142,10 +143,10 @@ namespace QuasaTia.ViewModels.ProfileUsers
             }
         }
 
-        public void Refresh()
+        public async void Refresh()
         {
             this.IsRefreshing = true;
-            this.LoadtipoSeguimiento();
+            await this.LoadtipoSeguimiento();
             this.IsRefreshing = false;
         }
 

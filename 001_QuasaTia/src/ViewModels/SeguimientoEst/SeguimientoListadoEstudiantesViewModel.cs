@@ -109,7 +109,7 @@ namespace QuasaTia.ViewModels.SeguimientoEst
 
 
 
-        private async void LoadStudents(string filtroStudent, string Operacion)
+        private async Task LoadStudents(string filtroStudent, string Operacion)
         {
 
             if (!CrossConnectivity.Current.IsConnected)
@@ -123,7 +123,7 @@ namespace QuasaTia.ViewModels.SeguimientoEst
 
             var user = DataSQLite.Instancia.GetAllUser().FirstOrDefault();
             var parametros = DataSQLite.Instancia.GetAllParam().FirstOrDefault();
-            string controller = $"/SeguimientoEstudiantes/API_APPSIS_ListadoEstudiantesAsignados?username={user.UserName}&Filtro={filtroStudent}&Operacion={Operacion}";
+            string controller = $"/SeguimientoEstudiantes/API_APPSIS_ListadoEstudiantesAsignados?username={user.UserName}&Filtro={System.Net.WebUtility.UrlEncode(filtroStudent)}&Operacion={Operacion}";
 
             var response = await apiService.Get<SeguimientoListadoEstudiante>(
                 parametros.URLBase,
@@ -231,10 +231,10 @@ namespace QuasaTia.ViewModels.SeguimientoEst
             }
         }
 
-        public void Refresh()
+        public async void Refresh()
         {
             IsRefreshing = true;           
-            LoadStudents("","ALL");
+            await LoadStudents("","ALL");
             IsRefreshing = false;
         }
 
@@ -247,11 +247,11 @@ namespace QuasaTia.ViewModels.SeguimientoEst
             }
         }
 
-        public void SearchStudent()
+        public async void SearchStudent()
         {
             string FilterList = Filter;
             IsRefreshing = true;
-            LoadStudents(FilterList, "FIL");
+            await LoadStudents(FilterList, "FIL");
             IsRefreshing = false;
         }
 

@@ -152,6 +152,7 @@ namespace QuasaTia.Views.ProfileUsers
             var cardList = new ListView
             {
                 HasUnevenRows = true,
+                IsPullToRefreshEnabled = true,
                 SeparatorVisibility = SeparatorVisibility.None,
                 Visual = VisualMarker.Material,
                 VerticalScrollBarVisibility = ScrollBarVisibility.Never,
