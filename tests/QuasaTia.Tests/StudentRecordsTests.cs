@@ -127,6 +127,13 @@ namespace QuasaTia.Tests
             var vacio = await Abrir(t, "20250005", "Clin1", () => Main.ClinicaStudent);
             await TestApp.Until(() => vacio.NotConsultas);
             Assert.Equal("No ha tenido ninguna consulta.", vacio.NotConsultas);
+            var consulta = t.Store.Tables["ConsultasMedicas"].Last().DeepClone().AsObject();
+            consulta["Codigo"] = "20250005";
+            t.Store.Tables["ConsultasMedicas"].Add(consulta);
+            await TestApp.Refrescar(vacio.RefreshCommand, () => vacio.IsRefreshing);
+            Assert.Single(vacio.CONSULTA);
+            Assert.Single(vacio.INCAPACIDAD2);
+            Assert.False(vacio.IsVisible || vacio.IsVisible2);
         }
 
         [Fact]

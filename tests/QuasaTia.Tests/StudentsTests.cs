@@ -172,6 +172,12 @@ namespace QuasaTia.Tests
             Assert.True(f.IsvisibleHistorico && f.IsvisiblePendiente);
             Assert.Empty(f.FALTARESUMEN);
             Assert.Single(t.Out.ToString().Split("Solo requiere").Skip(1));
+            var falta = t.Store.Tables["Faltas"].First(r => r["CodigoEstudiante"].ToString() == "20230003").DeepClone().AsObject();
+            falta["CodigoEstudiante"] = "20250005";
+            t.Store.Tables["Faltas"].Add(falta);
+            await TestApp.Refrescar(f.RefreshCommand, () => f.IsRefreshing);
+            Assert.Equal("Llegada tarde", f.FALTA.Single().Descripcion);
+            Assert.True(!f.IsvisibleHistorico && f.IsvisiblePendiente);
         }
 
         [Fact]

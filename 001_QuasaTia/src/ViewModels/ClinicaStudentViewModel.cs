@@ -185,6 +185,8 @@ namespace QuasaTia.ViewModels
         private async Task LOADCLINICA()
         {
             IsvisibleConex = false;
+            IsVisible = false;
+            IsVisible2 = false;
             //validacion de internet
             if (!CrossConnectivity.Current.IsConnected)
             {

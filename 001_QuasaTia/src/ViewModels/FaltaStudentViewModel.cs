@@ -299,6 +299,8 @@ namespace QuasaTia.ViewModels
         {
 
             IsvisibleConex = false;
+            IsvisibleHistorico = false;
+            IsvisiblePendiente = false;
             if (!CrossConnectivity.Current.IsConnected)
             {
                 await this.dialogService.ShowMessage("Error", "Revisa tú conexión a Internet.");
